@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Muneris;
 
 public class PlayMenuController : MonoBehaviour 
 {

@@ -30,7 +30,7 @@ public static class Commands
                 case "touch": return Touch(new Vector3(F(p[1]), F(p[2]), F(p[3])), p.Length > 4 ? p[4] : null);
                 case "swipe": return Swipe(p[1], int.Parse(p[2]));
                 case "wait": Engine.Run(F(p[1])); return "waited " + p[1] + "s\n";
-                case "scene": return "scene " + Application.loadedLevelName + "\n";
+                case "scene": return "scene " + string.Join(" + ", Engine.Loaded) + "\n";
                 case "quit": Application.Quit(); return "quit\n";
                 default: return Help;
             }
@@ -116,7 +116,7 @@ public static class Commands
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("scene ").Append(Application.loadedLevelName).Append('\n');
+        sb.Append("scene ").Append(string.Join(" + ", Engine.Loaded)).Append('\n');
         foreach (GameObject g in Engine.Objects.Where(o => o.transform.parent == null && o.activeInHierarchy).ToList())
             Describe(g.transform, 0, sb);
         foreach (string item in GUI.LastPass) sb.Append("gui ").Append(item).Append('\n');

@@ -45,5 +45,7 @@ public static class Scenes
         Engine.Scenes.Clear();
         Engine.Prefabs.Clear();
         MenuScenes.Register();
+        PlayScenes.Register();
+        CutScenes.Register();
     }
 }

@@ -55,7 +55,7 @@ namespace UnityEngine
         }
         WrapMode mWrapMode = WrapMode.Default;
         public AnimationClip clip;
-        public bool playAutomatically = true;
+        public bool playAutomatically;
 
         /// <summary>Adds a named clip of the given length (host use: the clips stand in for the art).</summary>
         public AnimationState AddClip(string name, float length)

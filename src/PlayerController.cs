@@ -137,6 +137,10 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		transform.forward = mEndForward;
 		mIsClimb = mEndClimb;
 		animation.Play(mIsClimb ? "ClimbIdle" : "Idle");
+		if (mAutoMoveTarget != null && Cell(transform.position) == Cell(mAutoMoveTarget.position) + Vector3.up)
+		{
+			StopAutoMove();
+		}
 	}
 
 	void PlayerWalkEnd() { FinishMove(); }
@@ -343,7 +347,8 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	{
 		if (mIsClimb)
 		{
-			ClimbMove(dir == Vector3.forward ? Vector3.up : dir == Vector3.back ? Vector3.down : dir);
+			// Hanging, up and down climb, left and right go to the player's own sides.
+			ClimbMove(dir == Vector3.forward ? Vector3.up : dir == Vector3.back ? Vector3.down : dir == Vector3.left ? -Right() : Right());
 		}
 		else if (mHoldCrate != null && (dir == Facing() || dir == -Facing()))
 		{
@@ -369,11 +374,16 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		string kind = dir == Vector3.zero || mIsClimb ? "Stop" : StandMove(dir, false);
 		if (kind == "Stop" || kind == "Hold" || kind == "StandToClimb")
 		{
-			mAutoMoveTarget = null;
-			EventManager.instance.TriggerEvent(EEvents.OnPlayerAutoMoveCrateEnd, gameObject, null);
+			StopAutoMove();
 			return;
 		}
 		EventManager.instance.TriggerEvent(EEvents.OnPlayerAutoMoveCrate, gameObject, dir);
+	}
+
+	private void StopAutoMove()
+	{
+		mAutoMoveTarget = null;
+		EventManager.instance.TriggerEvent(EEvents.OnPlayerAutoMoveCrateEnd, gameObject, null);
 	}
 	#endregion
 
@@ -410,6 +420,13 @@ public class PlayerController : MonoBehaviour, UndoInterface
 			: dir == Vector3.forward ? EEvents.OnPlayerClickAndSlideUpCrate
 			: EEvents.OnPlayerClickAndSlideDownCrate;
 		EventManager.instance.TriggerEvent(evt, gameObject, crate.gameObject);
+		Vector3 under = Cell(transform.position) + Vector3.down;
+		if (!mIsClimb && Cell(crate.position) == under)
+		{
+			// A slide on the crate under the player walks, jumps or hangs that way.
+			StandMove(dir, true);
+			return;
+		}
 		if (crate != mHoldCrate)
 		{
 			Vector3 d = Cell(crate.position) - Cell(transform.position);
@@ -541,6 +558,10 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		}
 		CheckDeathZone();
 		UpdateFall();
+		if (mAutoMoveTarget != null && (!EnableInput || data.isTraveling || data.isVictory))
+		{
+			StopAutoMove();
+		}
 		if (!CanAct())
 		{
 			return;

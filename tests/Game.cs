@@ -23,21 +23,62 @@ public static class Game
         }
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Engine.Log = TextWriter.Null;
-        foreach (Assembly a in new[] { typeof(UserData).Assembly, typeof(Muneris).Assembly })
-            foreach (Type t in a.GetTypes().Where(t => t.Namespace == null && !t.ContainsGenericParameters))
-                ResetStatics(t);
+        if (initial == null)
+            initial = new[] { typeof(UserData).Assembly, typeof(Muneris).Assembly }.SelectMany(a => a.GetTypes())
+                .Where(t => t.Namespace == null && !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        // The program's static state as at process start; collections start again from their (empty) first value.
+        foreach (var kv in initial)
+            kv.Key.SetValue(null, kv.Value is ICloneable c ? c.Clone() : kv.Value);
         Program.Boot(scene);
         return Show();
     }
 
-    static void ResetStatics(Type t)
-    {
-        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-    }
+    static System.Collections.Generic.Dictionary<FieldInfo, object> initial;
 
     public static string Run(string command) { return Commands.Run(command); }
+
+    /// <summary>Runs commands one after another and returns what the last printed.</summary>
+    public static string Run(params string[] commands)
+    {
+        string last = string.Empty;
+        foreach (string c in commands) last = Commands.Run(c);
+        return last;
+    }
+
+    /// <summary>A saved progress with every level of the section up to unlockLevel playable, then a restart on it.</summary>
+    public static void Unlock(int section, int unlockLevel)
+    {
+        Start();
+        UserData.g_UnlockSectionIndex = section;
+        UserData.g_UnlockLevelIndex = unlockLevel;
+        UserData.g_CurSectionIndex = section;
+        UserData.SaveUserData();
+        Restart();
+    }
+
+    /// <summary>From the main menu as a player: Play, the level's button in level select, Start, and the load.</summary>
+    public static string PlayLevel(int section, int level)
+    {
+        Unlock(section, System.Math.Max(level, 1));
+        Run("tap PlayB", "wait 1", "tap Level" + (level + 1), "tap StartB", "wait 5");
+        return Show();
+    }
+
+    /// <summary>The show line of the first object with that name (or an empty string).</summary>
+    public static string Line(string shown, string name)
+    {
+        return shown.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ")) ?? string.Empty;
+    }
+
+    public static int Count(string shown, string name)
+    {
+        return shown.Split('\n').Count(l => l.Trim().StartsWith(name + " "));
+    }
+
+    public static GameObject Player { get { return LevelManager.GetInstance().player; } }
+    public static InGameData Data { get { return InGameData.instance; } }
     public static string Show() { return Commands.Show(); }
 
     /// <summary>Simulates the process ending and the game starting again on the same saves.</summary>

@@ -62,6 +62,12 @@ public static class Game
     public static string PlayLevel(int section, int level)
     {
         Unlock(section, System.Math.Max(level, 1));
+        return FromMenu(level);
+    }
+
+    /// <summary>From the main menu of the current run: Play, the level's button, Start, and the load.</summary>
+    public static string FromMenu(int level)
+    {
         Run("tap PlayB", "wait 1", "tap Level" + (level + 1), "tap StartB", "wait 5");
         return Show();
     }

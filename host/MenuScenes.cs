@@ -129,7 +129,8 @@ static class MenuScenes
         ctrl.choosestarani = Sprite("ChooseStar", ctrl.staraniparent);
         Tween(ctrl.lockstarani.gameObject, "LockStarAni", iTween.Kind.FadeTo, "alpha", 0f, "time", 0.5f);
         Tween(ctrl.unlockstarani.gameObject, "UnlockStarAni", iTween.Kind.ScaleTo, "scale", new Vector3(1.5f, 1.5f, 1), "time", 0.5f);
-        Tween(ctrl.choosestarani.gameObject, "ChooseStarAni", iTween.Kind.ScaleTo, "scale", new Vector3(1.2f, 1.2f, 1), "time", 1f);
+        ctrl.choosestarani.gameObject.AddComponent<LevelStarAniEnd>().levelSel = ctrl;
+        TweenTo(ctrl.choosestarani.gameObject, "ChooseStarAni", iTween.Kind.ScaleTo, ctrl.choosestarani.gameObject, "OnStarAniEnd", "scale", new Vector3(1.2f, 1.2f, 1), "time", 1f);
         ctrl.LevelIconAppearAudio = Sound("LevelIconAppear", root);
         Button("LeftS", root, ctrlObj, "OnSelectLeftS", -450, 0);
         Button("RightS", root, ctrlObj, "OnSelectRightS", 450, 0);

@@ -12,6 +12,8 @@ using Xunit;
 public static class Game
 {
     public static string DataDir;
+    /// <summary>What the game and the stand-ins logged since the last start.</summary>
+    public static StringWriter Log;
 
     /// <summary>Boots at scene 0 (then the named scene); keepData starts on the saves of the last run.</summary>
     public static string Start(string scene = null, bool keepData = false)
@@ -22,7 +24,8 @@ public static class Game
             Directory.CreateDirectory(DataDir);
         }
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-        Engine.Log = TextWriter.Null;
+        Log = new StringWriter();
+        Engine.Log = Log;
         if (initial == null)
             initial = new[] { typeof(UserData).Assembly, typeof(Muneris).Assembly }.SelectMany(a => a.GetTypes())
                 .Where(t => t.Namespace == null && !t.ContainsGenericParameters)

@@ -120,7 +120,7 @@ public class MenuTests
         Game.Run("swipe MapScroll 2");
         Assert.Contains("disabled hidden]", Game.Line(Game.Show(), "Level1"));
         Game.Run("tap LeftS", "wait 1", "tap LeftS", "wait 1");
-        Assert.Contains("[button state 0]", Game.Line(Game.Show(), "Level1"));
+        Assert.Contains("[button state 1]", Game.Line(Game.Show(), "Level1"));
     }
 
     [Fact]

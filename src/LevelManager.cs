@@ -621,7 +621,7 @@ public class LevelManager : MonoBehaviour,UndoInterface
     /// </summary>
     void OnGameUndo(GameObject sender, System.Object arg)
     {
-        CrateFall.Invoke(2, 0);
+        if (CrateFall != null) CrateFall.Invoke(2, 0);
         if (m_undoStack.Count > 0)
         {
             UndoData data = (UndoData)m_undoStack.Pop();

@@ -13,10 +13,14 @@ namespace UnityEngine
         {
             return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
         }
+        /// <summary>
+        /// Half-open on each axis: a point on a box's upper faces is in it, one on its lower faces
+        /// is not, so of two touching boxes the shared face belongs to the lower one.
+        /// </summary>
         public bool Contains(Vector3 p)
         {
             const float e = 1e-4f;
-            return p.x >= min.x - e && p.x <= max.x + e && p.y >= min.y - e && p.y <= max.y + e && p.z >= min.z - e && p.z <= max.z + e;
+            return p.x > min.x + e && p.x <= max.x + e && p.y > min.y + e && p.y <= max.y + e && p.z > min.z + e && p.z <= max.z + e;
         }
     }
 
@@ -72,8 +76,9 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
 
         /// <summary>
-        /// The nearest box the ray enters within the distance; boxes that hold the origin (on their
-        /// surface too) are passed over, as the engine passes over colliders a ray starts inside.
+        /// The nearest box the ray enters within the distance; boxes that hold the origin are passed
+        /// over, as the engine passes over colliders a ray starts inside (so a ray cast from a
+        /// crate's top face misses that crate but meets the one resting on it when cast straight up).
         /// Triggers are not hit.
         /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
@@ -89,6 +94,8 @@ namespace UnityEngine
                     if (b.Contains(origin)) continue;
                     float t;
                     if (!Enter(origin, d, b, out t) || t > distance + 1e-4f || t >= best) continue;
+                    // A ray starting on a box's face meets it only when cast square to that face.
+                    if (t < 1e-4f && Math.Abs(d.x) + Math.Abs(d.y) + Math.Abs(d.z) > 1.0001f) continue;
                     best = t;
                     hit = new RaycastHit { collider = c, distance = t, point = origin + d * t };
                 }

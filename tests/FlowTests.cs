@@ -70,6 +70,18 @@ public class FlowTests
     }
 
     [Fact]
+    public void BoomDefeatCountsInTheSavedCounters()
+    {
+        Game.PlayLevel(0, 5);
+        Game.Run("touch -2 0.5 0", "wait 8");
+        Assert.Equal(1, UserData.g_BoomDeadCount);
+        Assert.Contains("LoseMenu (0.0, 0.0, 0.0)", Game.Show());
+        Game.Run("tap DQuitB", "wait 5", "tap StartB");
+        Game.Restart();
+        Assert.Equal(1, UserData.g_BoomDeadCount);
+    }
+
+    [Fact]
     public void RunningOutOfTimeIsADefeat()
     {
         Game.PlayLevel(0, 1);
@@ -127,6 +139,18 @@ public class FlowTests
         Assert.Equal("scene 2 + CGClose\n", Game.Run("scene"));
         Game.Run("wait 3", "wait 6");
         Assert.Contains("LevelTip (0.0, 340.0, 0.0) \"2-1\"", Game.Show());
+    }
+
+    [Fact]
+    public void QuittingAfterALevelWithAClosingSceneEndsInLevelSelect()
+    {
+        Game.PlayLevel(0, 7);
+        Game.Run("touch 0 1 2", "wait 12", "gui Remind me later", "tap LevelSelB", "wait 4");
+        Assert.Equal("scene 2 + CGClose\n", Game.Run("scene"));
+        Game.Run("click 10 10", "wait 4");
+        Assert.Equal("scene 2 + 0\n", Game.Run("scene"));
+        Assert.Equal(1, UIAllMoveScript._BlockX);
+        Assert.Equal(1, UserData.g_CurSectionIndex);
     }
 
     [Fact]

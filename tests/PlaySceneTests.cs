@@ -183,6 +183,26 @@ public class BonusAndHudTests
     }
 
     [Fact]
+    public void CameraFliesInFromTheLevelsStartAndZoomsByPinch()
+    {
+        Game.PlayLevel(0, 0);
+        for (int i = 0; i < 300 && LevelManager.GetInstance() == null; i++) Engine.Step();
+        Game.Run("wait 0.5");
+        SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
+        Assert.False(follow.EndbleFollow);
+        Assert.Equal(new Vector3(0, 8, -10), Camera.main.transform.position);
+        Game.Run("wait 3");
+        Assert.True(follow.EndbleFollow);
+        float distance = follow.distance;
+        Input.SetTouches(new Touch { position = new Vector2(400, 400), phase = TouchPhase.Moved }, new Touch { position = new Vector2(500, 400), phase = TouchPhase.Moved });
+        Engine.Step();
+        Input.SetTouches(new Touch { position = new Vector2(350, 400), phase = TouchPhase.Moved }, new Touch { position = new Vector2(550, 400), phase = TouchPhase.Moved });
+        Engine.Step();
+        Input.SetTouches();
+        Assert.Equal(distance - 0.5f, follow.distance, 3);
+    }
+
+    [Fact]
     public void CameraFollowsThePlayer()
     {
         Game.PlayLevel(0, 4);

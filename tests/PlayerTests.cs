@@ -78,7 +78,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void HangingFastJumpsOntoTheCrateBelowTheGap()
+    public void HangingFastJumpsOntoTheCrateBelowTheGapOnEitherSide()
     {
         Game.PlayLevel(0, 3);
         UserData.g_PlayerControlMode = EPlayerControlMode.JoystickControl;
@@ -87,6 +87,12 @@ public class PlayerTests
         Keys("LeftArrow");
         Assert.Equal(new Vector3(3, 0, -4), Pos);
         Assert.False(Controller.IsClimb);
+        Game.PlayLevel(0, 3);
+        UserData.g_PlayerControlMode = EPlayerControlMode.JoystickControl;
+        Keys("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "RightArrow", "RightArrow", "RightArrow");
+        Assert.Equal(new Vector3(-4, 0, -3), Pos);
+        Keys("RightArrow");
+        Assert.Equal(new Vector3(-3, 0, -4), Pos);
     }
 
     [Fact]

@@ -124,6 +124,9 @@ public class FlowTests
         Game.Run("touch 0 1 2", "wait 8", "tap LevelSelB", "wait 6");
         Assert.Equal("scene 2 + 0\n", Game.Run("scene"));
         Assert.Contains("[button state 1]", Game.Line(Game.Show(), "Level2"));
+        // The star animation on the new current level held the map until it ended.
+        Assert.True(GameObject.Find("LevelSelController").GetComponent<LevelSelController>().isStarAniStoped);
+        Assert.Contains("swiped MapScroll to page 1", Game.Run("swipe MapScroll 1"));
     }
 
     [Fact]
@@ -191,6 +194,17 @@ public class FlowTests
         Assert.NotNull(RayHitChecker.FindCrateByPos(new Vector3(2, 1, -2)));
         Assert.Null(RayHitChecker.FindCrateByPos(new Vector3(2, 0, 2)));
         Game.Run("wait 1");
+        Assert.False(GoalController.instance.IsPaused());
+    }
+
+    [Fact]
+    public void TriggerImageHoldsTheGameUntilItIsTapped()
+    {
+        PlayFirstLevel();
+        Game.Run("touch -1 0.5 0", "wait 1", "touch -1 0.5 0 down", "wait 1");
+        Assert.Equal(new Vector3(-1, 1, -1), Pos);
+        Assert.True(GoalController.instance.IsPaused());
+        Game.Run("tap DecImage");
         Assert.False(GoalController.instance.IsPaused());
     }
 

@@ -128,7 +128,7 @@ public static class Commands
         GameObject g = t.gameObject;
         sb.Append(new string(' ', depth * 2)).Append(g.name).Append(' ').Append(t.position);
         SpriteText text = g.GetComponent<SpriteText>();
-        if (text != null && text.Text.Length > 0 && !text.IsHidden() && text.color.a > 0.01f) sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+        if (text != null && text.Text.Length > 0 && text.color.a > 0.01f) sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
         UIButton b = g.GetComponent<UIButton>();
         if (b != null)
         {

@@ -53,7 +53,7 @@ public class PlaySceneTests
     {
         string shown = Game.PlayLevel(0, 1);
         Assert.Equal(4, Game.Count(shown, "BGPlane(Clone)"));
-        Transform hill = GameObject.Find("Level1BG").transform.GetChild(1);
+        Transform hill = GameObject.Find("Level1BG").GetComponentsInChildren<PlaneData>()[1].transform;
         Assert.Equal(0.3f, hill.GetComponent<PlaneData>().speed);
         Assert.Equal(new Vector2(0.5f, 0.25f), (Vector2)hill.GetComponent<Renderer>().material.mainTextureScale);
     }

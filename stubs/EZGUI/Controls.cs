@@ -37,10 +37,7 @@ public class SpriteText : MonoBehaviour
 {
     public Color color = Color.white;
     string text = string.Empty;
-    bool hidden;
     public string Text { get { return text; } set { text = value ?? string.Empty; } }
-    public bool IsHidden() { return hidden; }
-    public void Hide(bool tf) { hidden = tf; }
 }
 
 public class UIButton : SpriteRoot, IUIObject
@@ -100,7 +97,6 @@ public class UIScrollList : MonoBehaviour, IUIObject
     public int pageCount = 1;
     public float scrollTime = 0.3f;
     public readonly List<UIListItem> items = new List<UIListItem>();
-    public int SelectedIndex { get; private set; } = -1;
     int page;
     float scrollLeft;
     ValueChangedDelegate inputDelegate;
@@ -149,5 +145,5 @@ public class UIScrollList : MonoBehaviour, IUIObject
         items.Add(item);
         return item;
     }
-    public void SetSelectedItem(int index) { SelectedIndex = index; }
+    public void SetSelectedItem(int index) { }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public string stringParameter;
         public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
         internal AnimationEvent Copy() { return (AnimationEvent)MemberwiseClone(); }
     }
@@ -69,7 +68,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.clip.name == name); } }
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
-        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
         public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 
         public bool Play() { return clip != null && Play(clip.name); }
@@ -84,14 +82,13 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 
         void FireEvents(AnimationState s, float from, float to)
         {
             foreach (AnimationEvent e in s.clip.events.Where(e => e.time > from && e.time <= to).OrderBy(e => e.time).ToList())
             {
                 if (!s.enabled || destroyed) return;
-                gameObject.SendMessage(e.functionName, e.stringParameter, e.messageOptions);
+                gameObject.SendMessage(e.functionName, e.messageOptions);
             }
         }
 
@@ -136,8 +133,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public bool loop;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
@@ -173,11 +168,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         internal override void CopyState(Component original, Func<object, object> map) { material = ((Renderer)original).material.Copy(); }
     }
-
-    public class MeshRenderer : Renderer { }
 
     public class Mesh : Object { }
 
@@ -191,7 +183,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public static class RenderSettings
@@ -209,18 +200,15 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     /// <summary>Perspective (or orthographic) projection for the point conversions the scripts use.</summary>
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public int cullingMask = -1;
-        public float depth;
         float mAspect = -1f;
         public float aspect { get { return mAspect > 0 ? mAspect : (float)Screen.width / Screen.height; } set { mAspect = value; } }
 

@@ -45,7 +45,6 @@ namespace UnityEngine
 
         public static void Label(Rect r, string text) { current.Add("label: " + text); }
         public static void Label(Rect r, Texture image) { }
-        public static void Label(Rect r, string text, GUIStyle style) { Label(r, text); }
         public static bool Button(Rect r, string text) { return Button(r, text, null); }
         public static bool Button(Rect r, string text, GUIStyle style)
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
             func(id);
             return r;
         }
-        public static Rect Window(int id, Rect r, WindowFunction func, string title) { return Window(id, r, func, title, null); }
         public static void DragWindow(Rect r) { }
         public static void BringWindowToFront(int id) { }
         public static int Toolbar(Rect r, int selected, string[] texts)
@@ -70,6 +68,5 @@ namespace UnityEngine
             return result;
         }
         public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { current.Add("texture"); }
-        public static void DrawTexture(Rect r, Texture image) { current.Add("texture"); }
     }
 }

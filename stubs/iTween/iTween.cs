@@ -7,8 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutBack, easeInBack, spring, punch }
-public enum LoopType { none, loop, pingPong }
+public enum EaseType { linear }
+public enum LoopType { none, pingPong }
 
 public class iTween : MonoBehaviour
 {
@@ -18,7 +18,6 @@ public class iTween : MonoBehaviour
     Hashtable args;
     float delay, time, elapsed;
     bool running;
-    bool pingPongBack;
     Vector3 fromV, toV;
     Vector3[] path;
     Quaternion fromQ, toQ;
@@ -47,10 +46,8 @@ public class iTween : MonoBehaviour
     }
 
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, Kind.MoveTo, args); }
-    public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
     public static void MoveBy(GameObject target, Hashtable args) { Launch(target, Kind.MoveBy, args); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, Kind.ScaleTo, args); }
-    public static void ScaleTo(GameObject target, Vector3 scale, float time) { ScaleTo(target, Hash("scale", scale, "time", time)); }
     public static void ColorTo(GameObject target, Hashtable args) { Launch(target, Kind.ColorTo, args); }
     public static void ColorTo(GameObject target, Color color, float time) { ColorTo(target, Hash("color", color, "time", time)); }
     public static void FadeTo(GameObject target, Hashtable args) { Launch(target, Kind.FadeTo, args); }
@@ -172,8 +169,7 @@ public class iTween : MonoBehaviour
 
     void Finish()
     {
-        LoopType loop = args.Contains("looptype") ? (args["looptype"] is LoopType l ? l : (LoopType)Enum.Parse(typeof(LoopType), args["looptype"].ToString())) : LoopType.none;
-        if (loop != LoopType.none) { elapsed = 0; if (loop == LoopType.pingPong) { pingPongBack = !pingPongBack; Vector3 s = fromV; fromV = toV; toV = s; } return; }
+        if (args["looptype"] is LoopType loop && loop == LoopType.pingPong) { elapsed = 0; Vector3 s = fromV; fromV = toV; toV = s; return; }
         Kill();
         Send("oncomplete");
     }

@@ -125,11 +125,15 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		animation.Play(clip);
 	}
 
-	/// <summary>Ends the running move on its end cell; every clip's end event lands here.</summary>
+	/// <summary>
+	/// Ends the running move on its end cell; every clip's end event lands here. A clip played by
+	/// another script (a section ending's jumps) just goes back to idle.
+	/// </summary>
 	private void FinishMove()
 	{
 		if (!mIsMoving)
 		{
+			animation.Play(mIsClimb ? "ClimbIdle" : "Idle");
 			return;
 		}
 		mIsMoving = false;

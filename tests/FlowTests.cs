@@ -157,6 +157,36 @@ public class FlowTests
     }
 
     [Fact]
+    public void WinningADiaryLevelOffersDiarySelectWhenTheNextDiaryNeedsMoreStars()
+    {
+        Game.Start();
+        Game.Run("tap DiaryB", "wait 1", "tap StartD", "wait 5", "touch 0 1 2", "wait 8");
+        Assert.Contains("gui button: Maybe Later", Game.Show());
+        Game.Run("gui Maybe Later");
+        string shown = Game.Show();
+        Assert.Contains("dLevelSelB", shown);
+        Assert.DoesNotContain("NextB", shown);
+    }
+
+    [Fact]
+    public void EverySectionEndingLeadsToTheVictoryMenuOnceBought()
+    {
+        for (int section = 1; section < 5; section++)
+        {
+            Game.Start();
+            GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
+            UserData.g_UnlockSectionIndex = section;
+            UserData.g_UnlockLevelIndex = 7;
+            UserData.g_CurSectionIndex = section;
+            UserData.SaveUserData();
+            Game.Restart();
+            Game.FromMenu(7);
+            Game.Run("touch 0 1 2", "wait 16");
+            Assert.Contains("WinMenu (0.0, 0.0, 0.0)", Game.Show());
+        }
+    }
+
+    [Fact]
     public void UpgradeWindowAfterSectionTwoLevelFourWhileUnpaidAndNextStaysThere()
     {
         Game.PlayLevel(1, 3);

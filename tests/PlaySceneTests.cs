@@ -46,6 +46,9 @@ public class PlaySceneTests
         Game.Run("wait 2");
         Assert.Matches("TimerText .*\"00:1[0-7]\"", Game.Show());
         Assert.Equal(EPlayMode.CountDown, Game.Data.playMode);
+        Game.Run("wait 10");
+        SpriteText timer = GameObject.Find("TimerText").GetComponent<SpriteText>();
+        Assert.Equal(Color.red, timer.color);
     }
 
     [Fact]
@@ -150,7 +153,9 @@ public class BonusAndHudTests
     public void CollectedBonusesAddScoreCountAndFreezeTheClock()
     {
         Game.PlayLevel(0, 6);
-        Game.Run("touch 0 0.5 1", "wait 1.5");
+        Game.Run("touch 0 0.5 1", "wait 0.6");
+        Assert.Equal(2, Game.Count(Game.Show(), "BonusScoreSprite(Clone)"));
+        Game.Run("wait 0.9");
         Assert.Equal(100, Game.Data.score);
         Assert.Equal(1, Game.Data.bonusCount);
         Game.Run("touch 1 0.5 1", "wait 1.5");
@@ -169,6 +174,8 @@ public class BonusAndHudTests
         Assert.Equal(2f, Game.Player.GetComponent<PlayerAnimation>().Speed);
         Game.Run("touch -2 0.5 -1", "wait 1");
         Assert.Equal(3, Game.Data.overPower);
+        Game.Run("touch 1 0.5 -1", "wait 3");
+        Assert.True(UserData.HasDiary(2));
     }
 
     [Fact]

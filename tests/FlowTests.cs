@@ -173,13 +173,7 @@ public class FlowTests
     {
         for (int section = 1; section < 5; section++)
         {
-            Game.Start();
-            GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
-            UserData.g_UnlockSectionIndex = section;
-            UserData.g_UnlockLevelIndex = 7;
-            UserData.g_CurSectionIndex = section;
-            UserData.SaveUserData();
-            Game.Restart();
+            Game.Unlock(section, 7, true);
             Game.FromMenu(7);
             Game.Run("touch 0 1 2", "wait 16");
             Assert.Contains("WinMenu (0.0, 0.0, 0.0)", Game.Show());

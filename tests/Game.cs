@@ -50,10 +50,14 @@ public static class Game
         return last;
     }
 
-    /// <summary>A saved progress with every level of the section up to unlockLevel playable, then a restart on it.</summary>
-    public static void Unlock(int section, int unlockLevel)
+    /// <summary>
+    /// A saved progress with every level of the section up to unlockLevel playable, then a restart
+    /// on it; bought hands the game a paid purchase first, as only a test may.
+    /// </summary>
+    public static void Unlock(int section, int unlockLevel, bool bought = false)
     {
         Start();
+        if (bought) GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
         UserData.g_UnlockSectionIndex = section;
         UserData.g_UnlockLevelIndex = unlockLevel;
         UserData.g_CurSectionIndex = section;

@@ -221,8 +221,9 @@ static class PlayScenes
         PlayerEffectController effects = player.AddComponent<PlayerEffectController>();
         effects.TransformInEffect = Effect("TransformIn", model, false);
         effects.TransformOutEffect = Effect("TransformOut", model, false);
-        Obj("LandDust", player).AddComponent<CrateEffectController>();
-        Clips(player.transform.Find("LandDust").gameObject, "Dust");
+        GameObject dust = Obj("LandDust", player);
+        dust.AddComponent<CrateEffectController>();
+        Clips(dust, "Dust");
         Obj("Shadow", player).AddComponent<LookAtCameraYonly>();
 
         GameObject levelObj = Obj("LevelManager", null, 0, -5);

@@ -79,11 +79,6 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	}
 
 	#region Grid
-	private static Vector3 Cell(Vector3 pos)
-	{
-		return new Vector3(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
-	}
-
 	private static bool HasCrate(Vector3 pos)
 	{
 		return RayHitChecker.FindCrateByPos(pos) != null;
@@ -91,12 +86,12 @@ public class PlayerController : MonoBehaviour, UndoInterface
 
 	private Vector3 Facing()
 	{
-		return Cell(transform.forward);
+		return RayHitChecker.Cell(transform.forward);
 	}
 
 	private Vector3 Right()
 	{
-		return Cell(transform.right);
+		return RayHitChecker.Cell(transform.right);
 	}
 	#endregion
 
@@ -141,7 +136,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		transform.forward = mEndForward;
 		mIsClimb = mEndClimb;
 		animation.Play(mIsClimb ? "ClimbIdle" : "Idle");
-		if (mAutoMoveTarget != null && Cell(transform.position) == Cell(mAutoMoveTarget.position) + Vector3.up)
+		if (mAutoMoveTarget != null && RayHitChecker.Cell(transform.position) == RayHitChecker.Cell(mAutoMoveTarget.position) + Vector3.up)
 		{
 			StopAutoMove();
 		}
@@ -186,7 +181,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	/// </summary>
 	private string StandMove(Vector3 d, bool allowHoldAndHang)
 	{
-		Vector3 p = Cell(transform.position);
+		Vector3 p = RayHitChecker.Cell(transform.position);
 		Vector3 front = p + d;
 		string kind;
 		if (HasCrate(front))
@@ -231,7 +226,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	/// <summary>Hanging at H facing f on crate C = H + f: up, down or sideways s.</summary>
 	private void ClimbMove(Vector3 dir)
 	{
-		Vector3 h = Cell(transform.position);
+		Vector3 h = RayHitChecker.Cell(transform.position);
 		Vector3 f = Facing();
 		Vector3 c = h + f;
 		EndHold();
@@ -284,11 +279,11 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		if (!mIsClimb)
 		{
 			transform.forward = f;
-			StartMove("ReadyCrate", Cell(transform.position), f, false);
+			StartMove("ReadyCrate", RayHitChecker.Cell(transform.position), f, false);
 		}
 		PlayerHoldCrateEventArg arg = new PlayerHoldCrateEventArg();
 		arg.crateObj = crate.gameObject;
-		arg.playerHoldPos = Cell(transform.position);
+		arg.playerHoldPos = RayHitChecker.Cell(transform.position);
 		arg.playerForward = f;
 		arg.isClimb = mIsClimb;
 		EventManager.instance.TriggerEvent(EEvents.OnPlayerHoldCrate, gameObject, arg);
@@ -317,7 +312,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	private void MoveHeldCrate(Vector3 dir)
 	{
 		Vector3 f = Facing();
-		Vector3 p = Cell(transform.position);
+		Vector3 p = RayHitChecker.Cell(transform.position);
 		if (dir == f)
 		{
 			ArrayList crates;
@@ -369,7 +364,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	/// <summary>One step towards standing on the clicked crate; stops where a walk or jump cannot go.</summary>
 	private void AutoMoveStep()
 	{
-		Vector3 delta = Cell(mAutoMoveTarget.position) + Vector3.up - Cell(transform.position);
+		Vector3 delta = RayHitChecker.Cell(mAutoMoveTarget.position) + Vector3.up - RayHitChecker.Cell(transform.position);
 		Vector3 dir = Vector3.zero;
 		if (delta.x != 0 || delta.z != 0)
 		{
@@ -395,8 +390,8 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	private void OnClickCrate(Transform crate)
 	{
 		EventManager.instance.TriggerEvent(EEvents.OnPlayerClickCrate, gameObject, crate.gameObject);
-		Vector3 p = Cell(transform.position);
-		Vector3 c = Cell(crate.position);
+		Vector3 p = RayHitChecker.Cell(transform.position);
+		Vector3 c = RayHitChecker.Cell(crate.position);
 		if (mIsClimb)
 		{
 			if (c == p + Facing())
@@ -424,8 +419,8 @@ public class PlayerController : MonoBehaviour, UndoInterface
 			: dir == Vector3.forward ? EEvents.OnPlayerClickAndSlideUpCrate
 			: EEvents.OnPlayerClickAndSlideDownCrate;
 		EventManager.instance.TriggerEvent(evt, gameObject, crate.gameObject);
-		Vector3 under = Cell(transform.position) + Vector3.down;
-		if (!mIsClimb && Cell(crate.position) == under)
+		Vector3 under = RayHitChecker.Cell(transform.position) + Vector3.down;
+		if (!mIsClimb && RayHitChecker.Cell(crate.position) == under)
 		{
 			// A slide on the crate under the player walks, jumps or hangs that way.
 			StandMove(dir, true);
@@ -433,7 +428,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		}
 		if (crate != mHoldCrate)
 		{
-			Vector3 d = Cell(crate.position) - Cell(transform.position);
+			Vector3 d = RayHitChecker.Cell(crate.position) - RayHitChecker.Cell(transform.position);
 			bool next = mIsClimb ? d == Facing() : d.y == 0 && Mathf.Abs(d.x) + Mathf.Abs(d.z) == 1;
 			if (!next)
 			{
@@ -508,7 +503,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	void OnFallEnd()
 	{
 		mIsRiding = false;
-		transform.position = Cell(transform.position);
+		transform.position = RayHitChecker.Cell(transform.position);
 	}
 
 	private void CheckDeathZone()
@@ -529,12 +524,12 @@ public class PlayerController : MonoBehaviour, UndoInterface
 		}
 		if (!mIsFalling)
 		{
-			if (HasCrate(Cell(transform.position) + Vector3.down))
+			if (HasCrate(RayHitChecker.Cell(transform.position) + Vector3.down))
 			{
 				return;
 			}
 			mIsFalling = true;
-			mEndPos = Cell(transform.position) + Vector3.down;
+			mEndPos = RayHitChecker.Cell(transform.position) + Vector3.down;
 			EndHold();
 		}
 		Vector3 pos = transform.position + Vector3.down * fallSpeed * Time.deltaTime;
@@ -585,7 +580,7 @@ public class PlayerController : MonoBehaviour, UndoInterface
 	public void DoRecord()
 	{
 		UndoData data = new UndoData();
-		data.pos = Cell(transform.position);
+		data.pos = RayHitChecker.Cell(transform.position);
 		data.forward = Facing();
 		data.isClimb = mIsClimb;
 		mUndoStack.Push(data);

@@ -9,6 +9,12 @@ public static class RayHitChecker
 	/// <summary>Crates live on layer 0; a dead crate moves to layer 1 and drops out of every query.</summary>
 	public static int mCrateLayerMask = 1 << 0;
 
+	/// <summary>The whole-number cell that holds pos.</summary>
+	public static Vector3 Cell(Vector3 pos)
+	{
+		return new Vector3(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
+	}
+
 	/// <summary>The crate in the cell next to pos in the direction dir, or null.</summary>
 	public static Transform GetAroundCrate(Vector3 pos, Vector3 dir)
 	{
@@ -23,16 +29,12 @@ public static class RayHitChecker
 	/// <summary>The crate whose cell holds pos, or null; found by a short ray down onto the cell.</summary>
 	public static Transform FindCrateByPos(Vector3 pos)
 	{
-		Vector3 cell = new Vector3(Mathf.RoundToInt(pos.x), Mathf.RoundToInt(pos.y), Mathf.RoundToInt(pos.z));
+		Vector3 cell = Cell(pos);
 		RaycastHit hit;
 		if (Physics.Raycast(cell + new Vector3(0, 0.9f, 0), Vector3.down, out hit, 0.5f, mCrateLayerMask)
-			&& hit.collider.GetComponent<CrateAnimation>() != null)
+			&& hit.collider.GetComponent<CrateAnimation>() != null && Cell(hit.collider.transform.position) == cell)
 		{
-			Vector3 p = hit.collider.transform.position;
-			if (Mathf.RoundToInt(p.x) == (int)cell.x && Mathf.RoundToInt(p.y) == (int)cell.y && Mathf.RoundToInt(p.z) == (int)cell.z)
-			{
-				return hit.collider.transform;
-			}
+			return hit.collider.transform;
 		}
 		return null;
 	}

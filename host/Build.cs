@@ -4,6 +4,9 @@ using UnityEngine;
 
 static class Build
 {
+    /// <summary>The layer of the GUI controls, which the crate layer's ray casts leave out.</summary>
+    const int ControlLayer = 9;
+
     public static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         GameObject go = new GameObject(name);
@@ -21,6 +24,7 @@ static class Build
         b.tapTarget = target;
         b.tapMethod = method;
         Box(go, 1, 1, 1);
+        go.layer = ControlLayer;
         return b;
     }
 
@@ -31,6 +35,7 @@ static class Build
         b.tapTarget = target;
         b.tapMethod = method;
         Box(go, 1, 1, 1);
+        go.layer = ControlLayer;
         return b;
     }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Commands
 {
-    const string Help = "commands: show | tap NAME | gui TEXT | toolbar N | key NAME | click X Y | drag X1 Y1 X2 Y2 | touch X Y Z [left|right|up|down] | swipe LIST PAGE | wait SECONDS | scene | quit\n";
+    const string Help = "commands: show | tap NAME | gui TEXT | toolbar N | key NAME | click X Y | drag X1 Y1 X2 Y2 | touch X Y Z [left|right|up|down] | swipe LIST PAGE | pinch FROM TO | background | foreground | wait SECONDS | scene | quit\n";
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -29,6 +29,9 @@ public static class Commands
                 case "drag": Pointer(new Vector3(F(p[1]), F(p[2]), 0), new Vector3(F(p[3]) - F(p[1]), F(p[4]) - F(p[2]), 0)); return "dragged\n";
                 case "touch": return Touch(new Vector3(F(p[1]), F(p[2]), F(p[3])), p.Length > 4 ? p[4] : null);
                 case "swipe": return Swipe(p[1], int.Parse(p[2]));
+                case "pinch": Pinch(F(p[1]), F(p[2])); return "pinched " + p[1] + " to " + p[2] + "\n";
+                case "background": Engine.SetAppPaused(true); Engine.Step(); return "in the background\n";
+                case "foreground": Engine.SetAppPaused(false); Engine.Step(); return "in the foreground\n";
                 case "wait": Engine.Run(F(p[1])); return "waited " + p[1] + "s\n";
                 case "scene": return "scene " + string.Join(" + ", Engine.Loaded) + "\n";
                 case "quit": Application.Quit(); return "quit\n";
@@ -93,6 +96,21 @@ public static class Commands
         Engine.Step();
     }
 
+    /// <summary>Two fingers about the screen centre, their spacing going from one width to the other over a few frames, then both lifted.</summary>
+    static void Pinch(float from, float to)
+    {
+        Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        for (int i = 0; i <= 6; i++)
+        {
+            Vector2 half = new Vector2((from + (to - from) * Math.Min(i, 5) / 5f) / 2f, 0);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved;
+            Input.SetTouches(new Touch { position = centre - half, phase = phase }, new Touch { position = centre + half, phase = phase });
+            Engine.Step();
+        }
+        Input.SetTouches();
+        Engine.Step();
+    }
+
     static string Touch(Vector3 world, string dir)
     {
         Camera cam = Camera.main;
@@ -127,8 +145,12 @@ public static class Commands
     {
         GameObject g = t.gameObject;
         sb.Append(new string(' ', depth * 2)).Append(g.name).Append(' ').Append(t.position);
+        if (Math.Abs(t.rotation.w) < 0.99999f) sb.Append(" facing ").Append(t.rotation * Vector3.forward);
+        if (t.localScale != Vector3.one) sb.Append(" scale ").Append(t.localScale);
         SpriteText text = g.GetComponent<SpriteText>();
         if (text != null && text.Text.Length > 0 && text.color.a > 0.01f) sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
+        UIListItem listItem = g.GetComponent<UIListItem>();
+        if (listItem != null && listItem.Text.Length > 0) sb.Append(" \"").Append(listItem.Text.Replace("\n", "\\n")).Append('"');
         UIButton b = g.GetComponent<UIButton>();
         if (b != null)
         {

@@ -54,6 +54,7 @@ static class MenuScenes
 
         GameObject menuObj = Obj("MainMenuController");
         MainMenuController menu = menuObj.AddComponent<MainMenuController>();
+        Obj("GameService").AddComponent<GameService>();
 
         GameObject logo = Obj("Logo", all, 0, 500);
         Tween(logo, "LogoDrop", iTween.Kind.MoveTo, "position", new Vector3(0, 200, 0), "time", 0.5f);

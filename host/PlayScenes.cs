@@ -119,6 +119,7 @@ static class PlayScenes
         CrateAnimation ani = go.AddComponent<CrateAnimation>();
         ani.linkEffectPrefab = Engine.Template("Prefab/LinkEffect");
         ani.breakEffectConroller = Effect("BreakEffect", go, false);
+        ani.breakEffectConroller.gameObject.AddComponent<LookAtCameraXZonly>();
         if (kind != null) kind(go, ani);
         go.GetComponent<CrateUV>().RandomCeate = !ani.canBreak && go.GetComponent<CrateBoomController>() == null && go.GetComponent<CrateBoltController>() == null;
         return go;
@@ -138,6 +139,7 @@ static class PlayScenes
         GameObject go = Obj(name);
         go.AddComponent<Renderer>();
         Clips(go, "Spin");
+        go.AddComponent<LookAtCameraXonly>();
         BonusController b = go.AddComponent<BonusController>();
         b.type = type;
         b.score = score;
@@ -223,6 +225,7 @@ static class PlayScenes
         effects.TransformOutEffect = Effect("TransformOut", model, false);
         GameObject dust = Obj("LandDust", player);
         dust.AddComponent<CrateEffectController>();
+        dust.AddComponent<CameraFacingBillboard>();
         Clips(dust, "Dust");
         Obj("Shadow", player).AddComponent<LookAtCameraYonly>();
 
@@ -254,18 +257,20 @@ static class PlayScenes
         GameObject windowEffect = Sound("WindowEffect", sounds).gameObject;
         GameObject mask = MenuScenes.Mask(guiCam.gameObject);
 
-        GameObject ingame = Obj("Ingame", guiCam.gameObject);
+        // The HUD stands at the top of the scene, where PlayMenuController's paths find it.
+        GameObject ingame = Obj("Ingame");
         GameObject hud = Obj("inGame", ingame);
         GameObject timer = Obj("Timer", hud, -400, 340);
         GameObject power = Obj("Power", hud, -200, 340);
         GameObject score = Obj("Score", hud, 200, 340);
         GameObject item = Obj("Item", hud, 400, 340);
-        Tween(timer, "TimerJump", iTween.Kind.ScaleTo, "scale", new Vector3(1.2f, 1.2f, 1), "time", 0.2f);
+        Vector3 jump = new Vector3(0.2f, 0.2f, 0);
+        Tween(timer, "TimerJump", iTween.Kind.PunchScale, "amount", jump, "time", 0.2f);
         Tween(timer, "TimerDeadLine", iTween.Kind.ColorTo, "color", Color.red, "time", 0.5f, "looptype", LoopType.pingPong);
-        Tween(power, "PowerJump", iTween.Kind.ScaleTo, "scale", new Vector3(1.2f, 1.2f, 1), "time", 0.2f);
+        TweenTo(power, "PowerJump", iTween.Kind.PunchScale, gui, "StepJumpEnd", "amount", jump, "time", 0.2f);
         Tween(power, "PowerDeadLine", iTween.Kind.ColorTo, "color", Color.red, "time", 0.5f, "looptype", LoopType.pingPong);
-        Tween(score, "ScoreJump", iTween.Kind.ScaleTo, "scale", new Vector3(1.2f, 1.2f, 1), "time", 0.2f);
-        Tween(item, "ItemJump", iTween.Kind.ScaleTo, "scale", new Vector3(1.2f, 1.2f, 1), "time", 0.2f);
+        TweenTo(score, "ScoreJump", iTween.Kind.PunchScale, gui, "ScoreJumpEnd", "amount", jump, "time", 0.2f);
+        TweenTo(item, "ItemJump", iTween.Kind.PunchScale, gui, "BonusJumpEnd", "amount", jump, "time", 0.2f);
         GameObject progress = Obj("Progress", hud, 480, 0);
         Tween(progress, "ProcessDeadLine", iTween.Kind.ColorTo, "color", Color.red, "time", 0.5f, "looptype", LoopType.pingPong);
         menu.TimerObj = timer; menu.PowerObj = power; menu.ProgressObj = progress;
@@ -282,15 +287,18 @@ static class PlayScenes
             Tween(g, "InGameGUIHide", iTween.Kind.FadeTo, "alpha", 0f, "time", 0.3f);
             TweenTo(g, "InGameGUIShow", iTween.Kind.FadeTo, gui, "ShowInGameGUIEnd", "alpha", 1f, "time", 0.3f);
         }
-        menu.InGameGUIObject = new[] { hud };
+        menu.Inplay_Undo = Button("UndoB", hud, gui, "OnSelectUndo", -460, -330);
+        menu.Inplay_Pause = Button("PauseB", hud, gui, "OnSelectPause", 460, -330);
+        // The pause button hides and shows with the HUD, and so allows pausing or not.
+        TweenTo(menu.Inplay_Pause.gameObject, "InGameGUIHide", iTween.Kind.FadeTo, gui, "HidePauseButton", "alpha", 0f, "time", 0.3f);
+        TweenTo(menu.Inplay_Pause.gameObject, "InGameGUIShow", iTween.Kind.FadeTo, gui, "ShowPauseButton", "alpha", 1f, "time", 0.3f);
+        menu.InGameGUIObject = new[] { hud, menu.Inplay_Pause.gameObject };
         menu.TwinkleObjects = new[] { timer };
         Tween(timer, "Twinkle", iTween.Kind.ColorTo, "color", new Color(1, 0.8f, 0, 1), "time", 0.3f, "looptype", LoopType.pingPong);
         menu.GUICamera = guiCam;
         menu.GUIFont = Font();
         menu.WindowEffect = windowEffect;
         menu.mUIMask = mask;
-        menu.Inplay_Undo = Button("UndoB", hud, gui, "OnSelectUndo", -460, -330);
-        menu.Inplay_Pause = Button("PauseB", hud, gui, "OnSelectPause", 460, -330);
 
         string[] dirs = { "Left", "Right", "Up", "Down" };
         GameObject[] direct = dirs.Select(d => Sprite("DirectTip" + d, ingame).gameObject).ToArray();
@@ -316,8 +324,8 @@ static class PlayScenes
 
         // Pause menu: it drops in from above the screen.
         GameObject pause = Obj("PauseMenu", guiCam.gameObject, 0, 800);
-        TweenTo(pause, "PauseOut", iTween.Kind.MoveTo, gui, "HidePauseButton", "position", new Vector3(0, 0, 0), "time", 0.3f);
-        TweenTo(pause, "PauseIn", iTween.Kind.MoveTo, gui, "ShowPauseButton", "position", new Vector3(0, 800, 0), "time", 0.3f);
+        TweenTo(pause, "PauseOut", iTween.Kind.MoveTo, gui, "PauseMenuShowEnd", "position", new Vector3(0, 0, 0), "time", 0.3f);
+        Tween(pause, "PauseIn", iTween.Kind.MoveTo, "position", new Vector3(0, 800, 0), "time", 0.3f);
         menu.PauseMenu = pause;
         menu.PauseObj = pause;
         menu.mResumeButton = Button("ResumeB", pause, gui, "OnSelectResume", 0, 100);

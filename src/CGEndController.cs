@@ -11,7 +11,7 @@ public class CGEndController : MonoBehaviour
 
 	void CGPlayEndCallBack()
 	{
-		if (mDone || LevelLoadingManager.isLoading)
+		if (mDone)
 		{
 			return;
 		}
@@ -50,7 +50,7 @@ public class CGEndController : MonoBehaviour
 		}
 		else
 		{
-			UserData.g_CurDiaryLevelIndex += UserData.g_isDiaryLevel ? 1 : 0;
+			UserData.g_CurDiaryLevelIndex++;
 			UserData.g_isDiaryLevel = true;
 			PlayCurrentLevel();
 		}

@@ -36,6 +36,15 @@ public class DirectorTrigger : MonoBehaviour
 		PlayDirector director = (PlayDirector)FindObjectOfType(typeof(PlayDirector));
 		if (director)
 		{
+			// Pause and image first: the pause hides any top tip, so the tip comes after it.
+			if (ImageIndex > 0)
+			{
+				director.ShowImage(ImageIndex);
+			}
+			if (PauseTime > 0)
+			{
+				director.PauseGame(PauseTime);
+			}
 			if (Text.Length > 0)
 			{
 				director.ShowTopTips(Title, Text, ShowTime);
@@ -56,14 +65,6 @@ public class DirectorTrigger : MonoBehaviour
 			if (DeleteCratePos != Vector3.zero)
 			{
 				director.DeleteCrateAt(DeleteCratePos);
-			}
-			if (ImageIndex > 0)
-			{
-				director.ShowImage(ImageIndex);
-			}
-			if (PauseTime > 0)
-			{
-				director.PauseGame(PauseTime);
 			}
 		}
 

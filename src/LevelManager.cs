@@ -100,7 +100,7 @@ public class LevelManager : MonoBehaviour,UndoInterface
     /// </summary>
     public bool IsCELevelEnding()
     {
-        return m_EndingCrate.name == "CE";
+        return m_EndingCrate.name == "CE(Clone)";
     }
     
     private XmlDocument m_doc;
@@ -621,7 +621,7 @@ public class LevelManager : MonoBehaviour,UndoInterface
     /// </summary>
     void OnGameUndo(GameObject sender, System.Object arg)
     {
-        if (CrateFall != null) CrateFall.Invoke(2, 0);
+        CrateFall.Invoke(2, 0);
         if (m_undoStack.Count > 0)
         {
             UndoData data = (UndoData)m_undoStack.Pop();

@@ -279,6 +279,7 @@ public class PlayMenuController : MonoBehaviour
     void Start()
     {
         Time.timeScale = 1f;
+        isShowPauseBtn = true;
 
         mTimerText.Text = "0s";
         mPowerText.Text = "0";
@@ -376,9 +377,7 @@ public class PlayMenuController : MonoBehaviour
                     if (scoreEvt && isBonusJumpFinished)
                     {
                         // The flag is set before Play so later frames don't restart the jump while
-                        // it runs. It has to be set back to true from outside this class (it is
-                        // public). If that never happens, the counter text still updates but the
-                        // jump never plays again.
+                        // it runs. BonusJumpEnd sets it back when the jump ends.
                         isBonusJumpFinished = false;
                         scoreEvt.Play();
                     }
@@ -660,7 +659,7 @@ public class PlayMenuController : MonoBehaviour
         if (b)
         {
             // Opening the pause menu first stops any running deadline warnings.
-            // isPauseMenuShowFinished stays false until something outside this class sets it, and
+            // isPauseMenuShowFinished stays false until the menu has opened (PauseMenuShowEnd), and
             // the warnings can't restart until then.
             StopDeadReminder();
             this.ShowScreenMask(true);
@@ -1524,6 +1523,27 @@ public class PlayMenuController : MonoBehaviour
     void ProcessJumpEnd()
     {
         isProcessBarJumpFinished = true;
+    }
+
+    void ScoreJumpEnd()
+    {
+        isScoreJumpFinished = true;
+    }
+
+    void StepJumpEnd()
+    {
+        isStepJumpFinished = true;
+    }
+
+    void BonusJumpEnd()
+    {
+        isBonusJumpFinished = true;
+    }
+
+    void PauseMenuShowEnd()
+    {
+        isPauseMenuShowFinished = true;
+        isShowPauseMenuFinish = true;
     }
 
     void ShowPauseButton()

@@ -63,7 +63,7 @@ public class UndoManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pops one record in every object, then raises OnGameUndo.
+	/// Pops one record in every object.
 	/// </summary>
 	public void DoUndo()
 	{
@@ -77,7 +77,5 @@ public class UndoManager : MonoBehaviour
 			obj.DoUndo();
 		}
 		mRecordCount--;
-
-		EventManager.instance.TriggerEvent(EEvents.OnGameUndo, gameObject, null);
 	}
 }

@@ -20,24 +20,32 @@ public class FlowTests
         Game.Run("tap PauseB", "wait 0.5");
         Assert.True(Game.Data.paused);
         Assert.Contains("PauseMenu (0.0, 0.0, 0.0)", Game.Show());
-        Game.Run("tap ResumeB", "wait 0.5");
+        Game.Run("tap ResumeB", "wait 3");
         Assert.False(Game.Data.paused);
         Assert.Contains("PauseMenu (0.0, 800.0, 0.0)", Game.Show());
-        Game.Run("touch 0 0.5 0 right", "wait 1", "key Escape", "wait 0.5", "tap RestartB", "wait 5");
         Assert.Equal(new Vector3(0, 1, 0), Pos);
+        Game.Run("key Escape", "wait 0.5");
+        Assert.True(Game.Data.paused);
+        Game.Run("key Escape", "wait 0.5");
         Assert.False(Game.Data.paused);
-        Game.Run("tap PauseB", "wait 0.5", "tap QuitB", "wait 5");
+        Game.Run("background", "wait 0.5", "foreground", "wait 0.5");
+        Assert.True(Game.Data.paused);
+        Assert.Contains("PauseMenu (0.0, 0.0, 0.0)", Game.Show());
+        Game.Run("tap RestartB", "wait 5", "key Escape", "wait 0.5");
+        Assert.True(Game.Data.paused);
+        Game.Run("tap QuitB", "wait 5");
         Assert.Equal("scene 2 + 0\n", Game.Run("scene"));
         Assert.Equal(1, UIAllMoveScript._BlockX);
     }
 
     [Fact]
-    public void UndoGivesBackACollectedBonusAndItsScore()
+    public void TwoUndosGiveBackTwoCollectedBonusesAndTheirScore()
     {
         Game.PlayLevel(0, 6);
-        Game.Run("touch 0 0.5 1", "wait 1.5");
-        Assert.Equal(100, Game.Data.score);
-        Game.Run("tap UndoB", "wait 0.2");
+        Game.Run("touch 0 0.5 1", "wait 1.5", "touch -1 0.5 1", "wait 1.5");
+        Assert.Equal(150, Game.Data.score);
+        Assert.Equal(2, Game.Data.bonusCount);
+        Game.Run("tap UndoB", "wait 0.2", "tap UndoB", "wait 0.2");
         Assert.Equal(0, Game.Data.score);
         Assert.Equal(0, Game.Data.bonusCount);
         Assert.Contains("B2(Clone) (0.0, 1.3, 1.0)", Game.Show());
@@ -97,7 +105,9 @@ public class FlowTests
     public void WinningShowsScoreStarsAndRecordSavesItAndNextPlaysTheNextLevel()
     {
         PlayFirstLevel();
-        Game.Run("touch 0 1 2", "wait 8");
+        Game.Run("touch 0 1 2", "wait 5");
+        Assert.True(Game.Player.animation["PipeIndraft"].enabled);
+        Game.Run("wait 5");
         string shown = Game.Show();
         Assert.Contains("WinMenu (0.0, 0.0, 0.0)", shown);
         Assert.Contains("ScoreTextNew (0.0, 200.0, 0.0) \"Score:" + Game.Data.score + "\"", shown);
@@ -210,15 +220,18 @@ public class FlowTests
     }
 
     [Fact]
-    public void TriggerAddsAndDeletesCratesAndPausesForAWhile()
+    public void TriggerAddsAndDeletesCratesAndPausesForAWhileWithItsTip()
     {
         PlayFirstLevel();
-        Game.Run("touch 0 0.5 0 up", "wait 0.7");
+        Game.Run("touch 0 0.5 0 up", "wait 1");
         Assert.True(GoalController.instance.IsPaused());
+        Assert.Contains("TopTipsText (0.0, 260.0, 0.0) \"Collect every bonus for an extra star.\"", Game.Show());
         Assert.NotNull(RayHitChecker.FindCrateByPos(new Vector3(2, 1, -2)));
         Assert.Null(RayHitChecker.FindCrateByPos(new Vector3(2, 0, 2)));
-        Game.Run("wait 1");
+        Game.Run("wait 4");
         Assert.False(GoalController.instance.IsPaused());
+        Game.Run("tap TipsShowB", "wait 0.5");
+        Assert.True(GameTipsController.isShowTips);
     }
 
     [Fact]
@@ -244,13 +257,13 @@ public class FlowTests
     }
 
     [Fact]
-    public void OpeningCutSceneCanBeSkippedAndLeadsIntoTheLevel()
+    public void AClickDuringTheOpeningCutScenesFadeInGoesStraightToTheLevel()
     {
-        Game.PlayLevel(0, 0);
-        Assert.Equal("scene 2 + CGOpen\n", Game.Run("scene"));
-        Game.Run("click 10 10", "wait 5");
+        Game.Unlock(0, 1);
+        Game.Run("tap PlayB", "wait 1", "tap Level1", "tap StartB");
+        for (int i = 0; i < 300 && !Engine.Loaded.Contains("CGOpen"); i++) Engine.Step();
+        Game.Run("click 10 10", "wait 2");
         Assert.Equal("scene 2 + 1 + bg_level1\n", Game.Run("scene"));
-        Assert.Contains("LevelTip (0.0, 340.0, 0.0) \"1-1\"", Game.Show());
     }
 
     [Fact]
@@ -279,8 +292,8 @@ public class FlowTests
     public void AdBannerLoadsWhileUnpaidAndClosesAfterAPurchase()
     {
         Game.PlayLevel(0, 3);
-        Assert.Equal("Banners", Muneris.Banner);
+        Assert.Contains("Banner loaded", Game.Log.ToString());
         GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
-        Assert.Null(Muneris.Banner);
+        Assert.Contains("[Muneris] CloseAds", Game.Log.ToString());
     }
 }

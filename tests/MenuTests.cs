@@ -143,6 +143,7 @@ public class MenuTests
         Assert.Contains("DiaryCount (-400.0, -518.0, 0.0) \"3\"", shown);
         Game.Run("tap DiaryB", "wait 1");
         Assert.True(UserData.HasDiary(0));
+        Assert.Contains("DiaryTextBG02 (0.0, 400.0, 0.0)", Game.Show());
         Game.Run("tap StartD", "wait 5");
         Assert.Contains("LevelTip (0.0, 340.0, 0.0) \"D-1\"", Game.Show());
     }
@@ -165,9 +166,10 @@ public class MenuTests
     [Fact]
     public void HelpListShowsTenItemsAndGoesBack()
     {
-        Game.Start("3");
-        Assert.Equal(10, GameObject.Find("HelpList").GetComponent<UIScrollList>().items.Count);
-        Assert.Equal("100 Particles", GameObject.Find("HelpList").GetComponent<UIScrollList>().items[9].Text);
+        string shown = Game.Start("3");
+        Assert.Equal(10, Game.Count(shown, "HelpItem(Clone)"));
+        Assert.Contains("HelpItem(Clone) (0.0, 0.0, 0.0) \"10 Particles\" [button]", shown);
+        Assert.Contains("HelpItem(Clone) (0.0, 0.0, 0.0) \"100 Particles\" [button]", shown);
         Game.Run("tap BackB", "wait 0.5");
         Assert.Equal("scene 0\n", Game.Run("scene"));
     }
@@ -189,8 +191,9 @@ public class MenuTests
         Environment.SetEnvironmentVariable("GAME_CARGO_AC", "2");
         try
         {
-            Game.Start();
-            GameObject.Find("MainMenuController").SendMessage("serviceReadyEvent");
+            string shown = Game.Start();
+            Assert.Contains("LeaderBoardB (-200.0, -300.0, 0.0) [button]", shown);
+            Assert.Contains("AchievementB (-400.0, -300.0, 0.0) [button]", shown);
             Game.Run("tap MoreB", "tap PrivacyB", "tap FeatureAC");
             Assert.Contains("tapped LeaderBoardB", Game.Run("tap LeaderBoardB"));
             Assert.Contains("tapped AchievementB", Game.Run("tap AchievementB"));

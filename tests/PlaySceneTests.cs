@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,12 @@ public class PlaySceneTests
         Game.Run("wait 10");
         SpriteText timer = GameObject.Find("TimerText").GetComponent<SpriteText>();
         Assert.Equal(Color.red, timer.color);
+        // The warning tints the progress bar back and forth, and starts again after a pause.
+        Game.Run("tap PauseB", "wait 0.5", "tap ResumeB", "wait 0.5");
+        PackedSprite bar = GameObject.Find("ProgressBar").GetComponent<PackedSprite>();
+        Color tint = bar.color;
+        Game.Run("wait 0.1");
+        Assert.NotEqual(tint, bar.color);
     }
 
     [Fact]
@@ -182,11 +189,37 @@ public class BonusAndHudTests
     public void HudShowsTimeScoreAndBonusCount()
     {
         Game.PlayLevel(0, 6);
-        Game.Run("touch 0 0.5 1", "wait 1.5");
+        Assert.Equal(new[] { "Score", "Item" }, Jumps("touch 0 0.5 1"));
         string shown = Game.Show();
         Assert.Contains("ScoreText (200.0, 340.0, 0.0) \"100\"", shown);
         Assert.Contains("BonusText (400.0, 340.0, 0.0) \"1/3\"", shown);
         Assert.Matches("TimerText .*\"00:0[1-9]\"", shown);
+        Assert.Equal(new[] { "Score", "Item" }, Jumps("touch -1 0.5 1"));
+    }
+
+    [Fact]
+    public void PowerBonusOnAPowerLimitLevelAddsMovesLeft()
+    {
+        Game.PlayLevel(0, 2);
+        Game.Run("click 10 10", "wait 0.5");
+        Assert.Contains("PowerText (-200.0, 340.0, 0.0) \"2\"", Game.Show());
+        Assert.Equal(new[] { "Power" }, Jumps("touch 0 0.5 -1"));
+        Assert.Contains("PowerText (-200.0, 340.0, 0.0) \"5\"", Game.Show());
+    }
+
+    /// <summary>Runs a command, then 1.5 s of frames, and names the HUD parts that jumped (showed a scale) meanwhile.</summary>
+    static string[] Jumps(string command)
+    {
+        string[] parts = { "Timer", "Power", "Score", "Item" };
+        var jumped = new System.Collections.Generic.List<string>();
+        Game.Run(command);
+        for (int i = 0; i < 45; i++)
+        {
+            Engine.Step();
+            string shown = Game.Show();
+            jumped.AddRange(parts.Where(p => !jumped.Contains(p) && Game.Line(shown, p).Contains(" scale ")));
+        }
+        return jumped.ToArray();
     }
 
     [Fact]
@@ -200,13 +233,17 @@ public class BonusAndHudTests
         Assert.Equal(new Vector3(0, 8, -10), Camera.main.transform.position);
         Game.Run("wait 3");
         Assert.True(follow.EndbleFollow);
-        float distance = follow.distance;
-        Input.SetTouches(new Touch { position = new Vector2(400, 400), phase = TouchPhase.Moved }, new Touch { position = new Vector2(500, 400), phase = TouchPhase.Moved });
-        Engine.Step();
-        Input.SetTouches(new Touch { position = new Vector2(350, 400), phase = TouchPhase.Moved }, new Touch { position = new Vector2(550, 400), phase = TouchPhase.Moved });
-        Engine.Step();
-        Input.SetTouches();
-        Assert.Equal(distance - 0.5f, follow.distance, 3);
+        string before = Game.Show();
+        Vector3 far = Camera.main.transform.position;
+        Game.Run("pinch 100 200", "wait 1");
+        Assert.True(Camera.main.transform.position.y < far.y - 0.3f);
+        Game.Run("pinch 100 1000", "wait 1");
+        Assert.Equal(follow.minDistance, follow.distance);
+        // The billboards turn with the camera; the XZ look-at lies flat below it.
+        string after = Game.Show();
+        Assert.NotEqual(Game.Line(before, "LandDust"), Game.Line(after, "LandDust"));
+        Assert.NotEqual(Game.Line(before, "B1(Clone)"), Game.Line(after, "B1(Clone)"));
+        Assert.Contains("facing (0.0, 1.0, 0.0)", Game.Line(after, "BreakEffect"));
     }
 
     [Fact]

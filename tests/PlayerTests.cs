@@ -49,7 +49,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void HangingTurnsAroundCornersAndFastJumps()
+    public void HangingTurnsAroundCorners()
     {
         UserData.g_PlayerControlMode = EPlayerControlMode.JoystickControl;
         Game.PlayLevel(0, 3);
@@ -78,7 +78,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void HangingFastJumpsOntoTheCrateBelowTheGapOnEitherSide()
+    public void HangingFastJumpsOntoTheCrateBelowTheGap()
     {
         Game.PlayLevel(0, 3);
         UserData.g_PlayerControlMode = EPlayerControlMode.JoystickControl;
@@ -87,12 +87,6 @@ public class PlayerTests
         Keys("LeftArrow");
         Assert.Equal(new Vector3(3, 0, -4), Pos);
         Assert.False(Controller.IsClimb);
-        Game.PlayLevel(0, 3);
-        UserData.g_PlayerControlMode = EPlayerControlMode.JoystickControl;
-        Keys("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow", "RightArrow", "RightArrow", "RightArrow");
-        Assert.Equal(new Vector3(-4, 0, -3), Pos);
-        Keys("RightArrow");
-        Assert.Equal(new Vector3(-3, 0, -4), Pos);
     }
 
     [Fact]

@@ -15,9 +15,6 @@ public interface AdListener
 
 public static class Muneris
 {
-    /// <summary>The banner asked for and not closed (stand-in state, for the host to show).</summary>
-    public static string Banner;
-
     static int Cargo(string name)
     {
         int v;
@@ -27,10 +24,9 @@ public static class Muneris
     public static void LoadAds(string zone, AdListener listener, AdAlignment alignment)
     {
         Debug.Log("[Muneris] LoadAds " + zone + " " + alignment);
-        Banner = zone;
         listener.OnBannerLoaded();
     }
-    public static void CloseAds() { Debug.Log("[Muneris] CloseAds"); Banner = null; }
+    public static void CloseAds() { Debug.Log("[Muneris] CloseAds"); }
     public static void CompleteAction(string action) { Debug.Log("[Muneris] CompleteAction " + action); }
     public static void LogEvent(string name) { Debug.Log("[Muneris] LogEvent " + name); }
     public static void ShowMoreApps() { Debug.Log("[Muneris] ShowMoreApps"); }

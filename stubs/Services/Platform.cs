@@ -1,6 +1,7 @@
 // Stand-ins for the Android screen plug-in (LightsOutMode), the social posting plug-in
-// (SocialNetworkManager, ResultLogger) and the P31Soil utility namespace: calls are logged and do
-// nothing else.
+// (SocialNetworkManager, ResultLogger), the P31Soil utility namespace and the game service
+// (leaderboards and achievements, GameService): calls are logged and do nothing else, and the game
+// service reports ready at start as it does once signed in.
 using System.Collections;
 using UnityEngine;
 
@@ -35,4 +36,17 @@ public static class SocialNetworkManager
     public static void SwitchButtonClicked() { Debug.Log("[Social] Switch user"); }
     public static void AcceptButtonClicked() { Debug.Log("[Social] Accept"); }
     public static void SkipButtonClicked() { Debug.Log("[Social] Skip"); }
+}
+
+/// <summary>The game service's plug-in object: at start it tells the listener object that the
+/// service is ready, as the service does once the player is signed in.</summary>
+public class GameService : MonoBehaviour
+{
+    public string listener = "MainMenuController";
+
+    void Start()
+    {
+        GameObject go = GameObject.Find(listener);
+        if (go != null) go.SendMessage("serviceReadyEvent");
+    }
 }

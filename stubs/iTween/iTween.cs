@@ -12,7 +12,7 @@ public enum LoopType { none, pingPong }
 
 public class iTween : MonoBehaviour
 {
-    public enum Kind { MoveTo, ScaleTo, ColorTo, FadeTo, LookTo, ShakeRotation, MoveBy }
+    public enum Kind { MoveTo, ScaleTo, ColorTo, FadeTo, LookTo, ShakeRotation, MoveBy, PunchScale }
 
     Kind kind;
     Hashtable args;
@@ -48,6 +48,7 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, Kind.MoveTo, args); }
     public static void MoveBy(GameObject target, Hashtable args) { Launch(target, Kind.MoveBy, args); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, Kind.ScaleTo, args); }
+    public static void PunchScale(GameObject target, Hashtable args) { Launch(target, Kind.PunchScale, args); }
     public static void ColorTo(GameObject target, Hashtable args) { Launch(target, Kind.ColorTo, args); }
     public static void ColorTo(GameObject target, Color color, float time) { ColorTo(target, Hash("color", color, "time", time)); }
     public static void FadeTo(GameObject target, Hashtable args) { Launch(target, Kind.FadeTo, args); }
@@ -103,10 +104,13 @@ public class iTween : MonoBehaviour
                 else toV = args["position"] is Transform pt ? pt.position : (Vector3)args["position"];
                 break;
             case Kind.MoveBy:
-                fromV = tr.position; toV = fromV + (Vector3)args["amount"];
+                fromV = Vector3.zero; toV = (Vector3)args["amount"];
                 break;
             case Kind.ScaleTo:
                 fromV = tr.localScale; toV = (Vector3)args["scale"];
+                break;
+            case Kind.PunchScale:
+                fromV = tr.localScale; toV = (Vector3)args["amount"];
                 break;
             case Kind.LookTo:
                 fromQ = tr.rotation;
@@ -139,8 +143,13 @@ public class iTween : MonoBehaviour
         Transform tr = transform;
         switch (kind)
         {
-            case Kind.MoveTo:
             case Kind.MoveBy:
+                // Moves by the part of the amount due since the last frame, so a parent moving
+                // at the same time carries the object along; fromV is the part already moved.
+                tr.position += toV * p - fromV;
+                fromV = toV * p;
+                break;
+            case Kind.MoveTo:
                 if (path != null)
                 {
                     float seg = p * (path.Length - 1);
@@ -150,6 +159,7 @@ public class iTween : MonoBehaviour
                 else tr.position = Vector3.Lerp(fromV, toV, p);
                 break;
             case Kind.ScaleTo: tr.localScale = Vector3.Lerp(fromV, toV, p); break;
+            case Kind.PunchScale: tr.localScale = fromV + toV * (float)Math.Sin(p * Math.PI); break;
             case Kind.LookTo: tr.rotation = Quaternion.Slerp(fromQ, toQ, p); break;
             case Kind.ShakeRotation:
                 if (p >= 1) { tr.localRotation = fromQ; break; }

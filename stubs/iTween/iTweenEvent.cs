@@ -33,6 +33,7 @@ public class iTweenEvent : MonoBehaviour
             case iTween.Kind.MoveTo: iTween.MoveTo(gameObject, args); break;
             case iTween.Kind.MoveBy: iTween.MoveBy(gameObject, args); break;
             case iTween.Kind.ScaleTo: iTween.ScaleTo(gameObject, args); break;
+            case iTween.Kind.PunchScale: iTween.PunchScale(gameObject, args); break;
             case iTween.Kind.ColorTo: iTween.ColorTo(gameObject, args); break;
             case iTween.Kind.FadeTo: iTween.FadeTo(gameObject, args); break;
             case iTween.Kind.LookTo: iTween.LookTo(gameObject, args); break;

@@ -19,19 +19,19 @@ static class Build
 
     public static UIButton Button(string name, GameObject parent, GameObject target, string method, float x = 0, float y = 0)
     {
-        GameObject go = Obj(name, parent, x, y);
-        UIButton b = go.AddComponent<UIButton>();
-        b.tapTarget = target;
-        b.tapMethod = method;
-        Box(go, 1, 1, 1);
-        go.layer = ControlLayer;
-        return b;
+        return Control<UIButton>(name, parent, target, method, x, y);
     }
 
     public static UIStateToggleBtn Toggle(string name, GameObject parent, GameObject target, string method)
     {
-        GameObject go = Obj(name, parent);
-        UIStateToggleBtn b = go.AddComponent<UIStateToggleBtn>();
+        return Control<UIStateToggleBtn>(name, parent, target, method, 0, 0);
+    }
+
+    /// <summary>A button of kind T whose tap sends method to target, boxed on the control layer.</summary>
+    static T Control<T>(string name, GameObject parent, GameObject target, string method, float x, float y) where T : UIButton
+    {
+        GameObject go = Obj(name, parent, x, y);
+        T b = go.AddComponent<T>();
         b.tapTarget = target;
         b.tapMethod = method;
         Box(go, 1, 1, 1);

@@ -148,9 +148,9 @@ public static class Commands
         if (Math.Abs(t.rotation.w) < 0.99999f) sb.Append(" facing ").Append(t.rotation * Vector3.forward);
         if (t.localScale != Vector3.one) sb.Append(" scale ").Append(t.localScale);
         SpriteText text = g.GetComponent<SpriteText>();
-        if (text != null && text.Text.Length > 0 && text.color.a > 0.01f) sb.Append(" \"").Append(text.Text.Replace("\n", "\\n")).Append('"');
         UIListItem listItem = g.GetComponent<UIListItem>();
-        if (listItem != null && listItem.Text.Length > 0) sb.Append(" \"").Append(listItem.Text.Replace("\n", "\\n")).Append('"');
+        string label = text != null && text.Text.Length > 0 && text.color.a > 0.01f ? text.Text : listItem != null ? listItem.Text : string.Empty;
+        if (label.Length > 0) sb.Append(" \"").Append(label.Replace("\n", "\\n")).Append('"');
         UIButton b = g.GetComponent<UIButton>();
         if (b != null)
         {

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Commands
@@ -150,6 +151,7 @@ public static class Commands
         SpriteText text = g.GetComponent<SpriteText>();
         UIListItem listItem = g.GetComponent<UIListItem>();
         string label = text != null && text.Text.Length > 0 && text.color.a > 0.01f ? text.Text : listItem != null ? listItem.Text : string.Empty;
+        label = Regex.Replace(label, @"RGBA\([^)]*\)", string.Empty); // the sprite text reads a colour tag as a colour change, not as characters
         if (label.Length > 0) sb.Append(" \"").Append(label.Replace("\n", "\\n")).Append('"');
         UIButton b = g.GetComponent<UIButton>();
         if (b != null)

@@ -111,6 +111,7 @@ public class FlowTests
         string shown = Game.Show();
         Assert.Contains("WinMenu (0.0, 0.0, 0.0)", shown);
         Assert.Contains("ScoreTextNew (0.0, 200.0, 0.0) \"Score:" + Game.Data.score + "\"", shown);
+        Assert.Contains("\"Bonus:0/2\"", Game.Line(shown, "BonusTextNew"));
         Assert.Equal(2, Game.Data.starCount);
         Assert.DoesNotContain("(hidden)", Game.Line(shown, "WinStar2"));
         Assert.Contains("(hidden)", Game.Line(shown, "WinStar3"));

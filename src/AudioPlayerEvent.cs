@@ -11,6 +11,7 @@ public class AudioPlayerEvent : MonoBehaviour {
 	public float playTime;
 	
 	private float timeCount;
+	private float playCount;
 	
 	void Awake()
 	{
@@ -37,7 +38,9 @@ public class AudioPlayerEvent : MonoBehaviour {
 		}
 		else
 		{
-			if(timeCount>=playTime)
+			// Play time adds up over the replays.
+			playCount += Time.deltaTime;
+			if(playCount>=playTime)
 			{
 				audioSource.Stop();
 				timeCount = 0;

@@ -244,7 +244,9 @@ public class CrateAnimation : MonoBehaviour,UndoInterface {
 		}
 		
 		RaycastHit hit;
-		Vector3 startPos = mThisTransform.position + new Vector3(0,0.5f,0);
+		// Rays start at the crate's centre; length 1 reaches the cell below and the four diagonal
+		// cells below.
+		Vector3 startPos = mThisTransform.position;
 		
 		// Cleared each call so stale supports from an earlier position can't hold the crate up.
 		downCrates[0] = null;
@@ -722,7 +724,7 @@ public class CrateAnimation : MonoBehaviour,UndoInterface {
 				m_isStartElasticityAction = undoData.m_isStartElasticityAction;
 				m_TotalSecondsElapsed = undoData.m_TotalSecondsElapsed;
 				m_oldPos = undoData.m_oldPos;
-				CanPick = true;
+				CanPick = undoData.canPick;
 				// Life and crack texture are only restored for breakable crates; texture index
 				// equals lives already spent.
 				if (canBreak)

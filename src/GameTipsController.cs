@@ -118,7 +118,7 @@ public class GameTipsController : MonoBehaviour {
 			!InGameData.instance.isDead)
 		{
 			ShowButton.controlIsEnabled = true;
-			HideButton.controlIsEnabled = true;
+			HideButton.controlIsEnabled = false;
 		}
 	}
 	void OnPlayerDefeat(GameObject sender, object arg)

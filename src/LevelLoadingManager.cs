@@ -193,9 +193,8 @@ public class LevelLoadingManager : MonoBehaviour
 		while (time < fadeLength)
 		{
 			time += Time.deltaTime;
-			// Alpha goes from 0 to 1 over one second no matter what fadeLength is; with 0.5, alpha
-			// stops at about 0.5.
-			temp.a = Mathf.InverseLerp(0.0f, 1.0f, time);
+			// Alpha goes from 0 to 1 over fadeLength.
+			temp.a = Mathf.InverseLerp(0.0f, fadeLength, time);
 			gameObject.guiTexture.color = temp;
 			yield return new WaitForEndOfFrame();
 		}
@@ -244,7 +243,7 @@ public class LevelLoadingManager : MonoBehaviour
 		while (time < fadeLength)
 		{
 			time += Time.deltaTime;
-			temp.a = Mathf.InverseLerp(1.0f, 0.0f, time);
+			temp.a = Mathf.InverseLerp(fadeLength, 0.0f, time);
 			gameObject.guiTexture.color = temp;
 			yield return new WaitForEndOfFrame();
 		}
@@ -272,7 +271,7 @@ public class LevelLoadingManager : MonoBehaviour
 		while (time < fadeLength)
 		{
 			time += Time.deltaTime;
-			temp.a = Mathf.InverseLerp(0.0f, 1.0f, time);
+			temp.a = Mathf.InverseLerp(0.0f, fadeLength, time);
 			gameObject.guiTexture.color = temp;
 			yield return new WaitForEndOfFrame();
 		}
@@ -318,8 +317,8 @@ public class LevelLoadingManager : MonoBehaviour
 		while (time < fadeLength)
 		{
 			time += Time.deltaTime;
-			// Fades from black back to clear by the same one-second curve.
-			temp.a = Mathf.InverseLerp(1.0f, 0.0f, time);
+			// Fades from black back to clear by the same curve.
+			temp.a = Mathf.InverseLerp(fadeLength, 0.0f, time);
 			gameObject.guiTexture.color = temp;
 			yield return new WaitForEndOfFrame();
 		}

@@ -516,9 +516,9 @@ public class LevelManager : MonoBehaviour,UndoInterface
             
             trigger.PauseTime = Util.getXmlFloatNode(point.Attributes["pause"], 0.0f);
             
-            // Child nodes without a type are skipped. Only share and closerto become camera
-            // actions, and other types are dropped.
-            XmlNodeList cameraActions = point.ChildNodes;
+            // Child elements without a type are skipped, as are comments and text. Only share and
+            // closerto become camera actions, and other types are dropped.
+            XmlNodeList cameraActions = point.SelectNodes("*");
             foreach (XmlNode child in cameraActions)
             {
                 string atype = Util.getXmlStringNode(child.Attributes["type"], string.Empty);

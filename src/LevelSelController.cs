@@ -350,11 +350,11 @@ public class LevelSelController : MonoBehaviour
             leftS.active = true;
             rightS.active = false;
         }
-		// Resets every button to state 2, hidden by fade, so buttons left over from a section with
-		// more levels stay invisible.
+		// Resets every button to state 2, hidden by fade and disabled, so buttons left over from a
+		// section with more levels stay invisible and can't be pressed.
 		foreach (var LevelBtnSprite in levelStateBtns)
 		{
-			LevelBtnSprite.controlIsEnabled = true;
+			LevelBtnSprite.controlIsEnabled = false;
             LevelBtnSprite.SetState(2);
             LevelBtnSprite.Hide(false);
             LevelBtnSprite.gameObject.FadeTo(0f, 0.01f, 0);
@@ -680,11 +680,11 @@ public class LevelSelController : MonoBehaviour
             {
                 // The chosen button is highlighted even when there is no level data for it; only
                 // the selection and the text are skipped.
+                LevelBtnSprite.SetState(1);
                 if (tempSectionIndex >= UserData.g_LevelSections.Count)
                 {
                     continue;
                 }
-                LevelBtnSprite.SetState(1);
                 UserData.g_CurSectionIndex = tempSectionIndex;
                 var lvList = ((ArrayList)UserData.g_LevelSections[tempSectionIndex]);
                 if (buttonindex >= lvList.Count)

@@ -21,14 +21,15 @@ public class LoadingSprite : MonoBehaviour
 	}
 
     /// <summary>
-    /// Runs once or more per frame. Adds a dot each second, cycling 0,1,2,3 dots, then starting
-    /// again at none.
+    /// Runs once or more per frame; time is counted in the repaint pass only. Adds a dot each
+    /// second, cycling 0,1,2,3 dots, then starting again at none.
     /// </summary>
     void OnGUI()
     {
         // textures needs at least two entries: [0] is the panel, [1] the dot.
         GUI.DrawTexture(new Rect(Screen.width * 0.4f, Screen.height * 0.7f, 405, 174), textures[0], ScaleMode.ScaleToFit, true);
-        intervalTime += Time.deltaTime;
+        if (Event.current.type == EventType.Repaint)
+            intervalTime += Time.deltaTime;
         if (intervalTime >= 1.0f)
         {
             ++count;

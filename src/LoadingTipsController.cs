@@ -30,9 +30,9 @@ public class LoadingTipsController : MonoBehaviour
             }
             else
             {
-                // The int overload of Random.Range excludes the maximum, so indexes run 1..Count-2
-                // and the last tip never appears. With Count 1 or 2 the result is 1.
-                index = UnityEngine.Random.Range(1, nodes.Count - 1);
+                // The int overload of Random.Range excludes the maximum, so indexes run 1..Count-1;
+                // with a single tip, Range gives 1 and the remainder brings it back to 0.
+                index = UnityEngine.Random.Range(1, nodes.Count) % nodes.Count;
             }
 
             XmlNode curNode = nodes[index];

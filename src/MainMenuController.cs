@@ -50,9 +50,10 @@ public class MainMenuController : MonoBehaviour {
 		
 		currentDate = System.DateTime.Now;
 
-        // Reads the quit time saved as DateTime binary in OnApplicationQuit; the key must hold a
-        // number written by that method.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
+        // Reads the quit time saved as DateTime binary in OnApplicationQuit; until the first quit
+        // there is none, and the check below waits for it.
+        long temp;
+        bool hasQuitTime = long.TryParse(PlayerPrefs.GetString("sysString"), out temp);
         oldDate = System.DateTime.FromBinary(temp);
 
         // Whole days since the last quit decide which return-visit action is reported; below one
@@ -61,7 +62,7 @@ public class MainMenuController : MonoBehaviour {
 
 		// The isChecked flag is set to 1 after the first check and never cleared here, so the day
 		// rewards are checked only once.
-		if(PlayerPrefs.GetInt("isChecked")==0){ //check first
+		if(hasQuitTime && PlayerPrefs.GetInt("isChecked")==0){ //check first
 				print("Checking for the first time...");
 			    if(difference.Days>=1 && difference.Days<2 ){
 					print("play again next day!");

@@ -9,7 +9,8 @@ public class OptionMenuController : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-	
+		// The toolbar opens on the saved mode, so Back keeps it unless the player changes it.
+		toolbarInt = (int)UserData.g_PlayerControlMode;
 	}
 	
 	// Update is called once per frame

@@ -1432,7 +1432,7 @@ public class PlayMenuController : MonoBehaviour
                     // only destroy themselves. Each sprite's delay is 0.2 s later than the one
                     // before, so the last one also starts last.
                     iTween.ShakeRotation(bsObj, iTween.Hash("amount", new Vector3(0f, 0f, 360f),
-                                                           "time", BonusScoreMoveTime * 0.5f, "delay", delay,
+                                                           "time", BonusScoreMoveTime, "delay", delay,
                                                            "oncomplete", "OnLastScoreSpriteMoveEnd",
                                                            "oncompletetarget", this.gameObject,
                                                            "oncompleteparams", bsObj));
@@ -1440,7 +1440,7 @@ public class PlayMenuController : MonoBehaviour
                 else
                 {
                     iTween.ShakeRotation(bsObj, iTween.Hash("amount", new Vector3(0f, 0f, 360f),
-                                                           "time", BonusScoreMoveTime * 0.5f, "delay", delay,
+                                                           "time", BonusScoreMoveTime, "delay", delay,
                                                            "oncomplete", "OnScoreSpriteMoveEnd",
                                                            "oncompletetarget", this.gameObject,
                                                            "oncompleteparams", bsObj));

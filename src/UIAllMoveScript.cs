@@ -332,7 +332,8 @@ public class UIAllMoveScript : MonoBehaviour
 	private void enableButtonOnComplete()
 	{
 		foreach(GameObject button in buttons){
-			button.active 	=	true;
+			if(button)
+				button.active 	=	true;
 			
 		}
 		showBackCS();

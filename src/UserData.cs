@@ -740,8 +740,8 @@ public static class UserData
 		
 		//Read Holding Diarys
 		int hc = reader.ReadInt32();
-		// Held ids are added to whatever the list already has, without the clear used for played
-		// diaries below.
+		// Held ids replace the list, as played diaries do below.
+		g_HoldDiarys.Clear();
 		for(int i=0;i<hc;i++)
 		{
 			int dc = reader.ReadInt32();

@@ -33,6 +33,8 @@ public class VictoryMenuController : MonoBehaviour
     private NumberAnimation mBonusNumAniNew;
     private bool mIsNewRecord;
     private bool mForceStopScoreAni;
+    /// <summary>Set by OnVictory once this level's score is recorded and the menu comes in.</summary>
+    private bool mIsResultShown;
 
     public bool display = true;
     public bool mIsVictoryMenuComplete;
@@ -104,10 +106,10 @@ public class VictoryMenuController : MonoBehaviour
 	void Update ()
     {
         // Escape closes whichever popup is open and restores the buttons. It only quits to level
-        // select when no popup is open, so one press never does both.
+        // select when the results are shown and no popup is open, so one press never does both.
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            if (!LevelLoadingManager.isLoading && isShowWinMenu && !isReadyRate && !endOfFree && !isPurchased)
+            if (!LevelLoadingManager.isLoading && isShowWinMenu && mIsResultShown && !isReadyRate && !endOfFree && !isPurchased)
             {
                 OnSelectQuit();
             }
@@ -817,6 +819,7 @@ public class VictoryMenuController : MonoBehaviour
 
         //Instant Save upon complete level
         UserData.SaveUserData();
+        mIsResultShown = true;
         
         ShowMenu(true);
         iTweenEvent Victoryevent = iTweenEvent.GetEvent(WinMenu, "WinOut");

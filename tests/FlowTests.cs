@@ -71,7 +71,7 @@ public class FlowTests
     public void ACrateFallingOnThePlayerCrushesIt()
     {
         Game.PlayLevel(0, 4);
-        Game.Run("touch 0 0.5 0 down", "wait 1", "touch 1 1 -1", "wait 0.6", "touch 1 1 -1 right", "wait 0.6", "touch 0 0.5 -1 right", "wait 2.5");
+        Game.Run("touch 1 0.5 -1", "wait 2", "touch 2 1 -1", "wait 0.6", "touch 2 1 -1 right", "wait 4");
         Assert.True(Game.Data.isDead);
         Assert.Equal(1, UserData.g_BreakDeadCount);
         Assert.Contains("LoseMenu (0.0, 0.0, 0.0)", Game.Show());
@@ -107,7 +107,8 @@ public class FlowTests
         PlayFirstLevel();
         Game.Run("touch 0 1 2", "wait 5");
         Assert.True(Game.Player.animation["PipeIndraft"].enabled);
-        Game.Run("wait 5");
+        // Escape during the ending scene waits for the results.
+        Game.Run("key Escape", "wait 5");
         string shown = Game.Show();
         Assert.Contains("WinMenu (0.0, 0.0, 0.0)", shown);
         Assert.Contains("ScoreTextNew (0.0, 200.0, 0.0) \"Score:" + Game.Data.score + "\"", shown);

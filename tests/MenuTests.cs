@@ -13,6 +13,8 @@ public class MenuTests
         Assert.Contains("PlayB", shown);
         Assert.Contains("LevelSelController", shown);
         Assert.Contains("gui label: GP.1.0.5.(1)", shown);
+        // The very first launch has no quit time saved and still sets up the rest of the menu.
+        Assert.Contains("[ChartBoost] init", Game.Log.ToString());
     }
 
     [Fact]
@@ -181,6 +183,10 @@ public class MenuTests
         Assert.Contains("gui toolbar: TouchTab | JoyStick [0]", Game.Show());
         Game.Run("toolbar 1", "gui Back", "wait 3");
         Assert.Equal("scene 2 + 0\n", Game.Run("scene"));
+        Game.Restart("4");
+        Assert.Equal(EPlayerControlMode.JoystickControl, UserData.g_PlayerControlMode);
+        // The saved mode is the one the options open on, and Back alone keeps it.
+        Game.Run("gui Back", "wait 3");
         Game.Restart();
         Assert.Equal(EPlayerControlMode.JoystickControl, UserData.g_PlayerControlMode);
     }

@@ -81,18 +81,20 @@ public class CrateTests
     public void CrateWithoutSupportWobblesThenFallsOneCellAtATime()
     {
         Game.PlayLevel(0, 4);
-        Game.Run("touch 0 1 1", "wait 0.6", "touch 0 1 1 up", "wait 1.4");
-        CrateAnimation pushed = CrateAt(0, 1, 2);
-        Assert.NotNull(pushed);
-        Assert.False(pushed.CanPick);
-        Assert.NotEqual(Quaternion.identity, pushed.transform.rotation);
-        Game.Run("wait 1");
-        Assert.Equal(new Vector3(0, 0, 2), pushed.transform.position);
-        Assert.True(pushed.CanPick);
-        // It stops beside the floor it now hangs on, and the two crates above hold on to each other.
+        Game.Run("touch 0 1 1", "wait 0.6", "touch 0 1 1 up", "wait 0.5");
+        // The pushed crate hangs on the floor's edge below it and the crate above on the pushed
+        // one; the crate beside that one had only the moved crate below it.
         Assert.Contains("LinkEffect(Clone)", Game.Show());
+        Game.Run("wait 0.9");
+        CrateAnimation loose = CrateAt(1, 2, 1);
+        Assert.NotNull(loose);
+        Assert.False(loose.CanPick);
+        Assert.NotEqual(Quaternion.identity, loose.transform.rotation);
+        Game.Run("wait 1");
+        Assert.Equal(new Vector3(1, 1, 1), loose.transform.position);
+        Assert.True(loose.CanPick);
+        Assert.NotNull(CrateAt(0, 1, 2));
         Assert.NotNull(CrateAt(0, 2, 1));
-        Assert.NotNull(CrateAt(1, 2, 1));
     }
 
     [Fact]
@@ -163,6 +165,8 @@ public class BonusAndHudTests
         Game.Run("touch 0 0.5 1", "wait 0.6");
         Assert.Equal(2, Game.Count(Game.Show(), "BonusScoreSprite(Clone)"));
         Game.Run("wait 0.9");
+        // The score sprites fly all the way to the counter before they go.
+        Assert.Equal(2, Game.Count(Game.Show(), "BonusScoreSprite(Clone)"));
         Assert.Equal(100, Game.Data.score);
         Assert.Equal(1, Game.Data.bonusCount);
         Game.Run("touch 1 0.5 1", "wait 1.5");
@@ -207,13 +211,13 @@ public class BonusAndHudTests
         Assert.Contains("PowerText (-200.0, 340.0, 0.0) \"5\"", Game.Show());
     }
 
-    /// <summary>Runs a command, then 1.5 s of frames, and names the HUD parts that jumped (showed a scale) meanwhile.</summary>
+    /// <summary>Runs a command, then 2.5 s of frames, and names the HUD parts that jumped (showed a scale) meanwhile.</summary>
     static string[] Jumps(string command)
     {
         string[] parts = { "Timer", "Power", "Score", "Item" };
         var jumped = new System.Collections.Generic.List<string>();
         Game.Run(command);
-        for (int i = 0; i < 45; i++)
+        for (int i = 0; i < 75; i++)
         {
             Engine.Step();
             string shown = Game.Show();

@@ -71,7 +71,7 @@ namespace UnityEngine
         /// The nearest box the ray enters within the distance; boxes that hold the origin are passed
         /// over, as the engine passes over colliders a ray starts inside (so a ray cast from a
         /// crate's top face misses that crate but meets the one resting on it when cast straight up).
-        /// Triggers are not hit.
+        /// A ray that only grazes a box's edge or face does not meet it. Triggers are not hit.
         /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
         {
@@ -110,7 +110,7 @@ namespace UnityEngine
                 t0 = Math.Max(t0, a); t1 = Math.Min(t1, c);
             }
             tEnter = t0;
-            return t0 <= t1 + 1e-6f;
+            return t0 < t1 - 1e-4f;
         }
     }
 }

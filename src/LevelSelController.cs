@@ -276,6 +276,7 @@ public class LevelSelController : MonoBehaviour
         {
             yield return new WaitForSeconds(0.1f);
         }
+        mapScroll.touchScroll = true;
         if (levelseleffect != null)
         {
             levelseleffect.audio.Play();

@@ -11,6 +11,5 @@ public class LevelStarAniEnd : MonoBehaviour
 	void OnStarAniEnd()
 	{
 		levelSel.isStarAniStoped = true;
-		levelSel.mapScroll.touchScroll = true;
 	}
 }

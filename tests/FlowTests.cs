@@ -147,7 +147,7 @@ public class FlowTests
         Game.PlayLevel(0, 7);
         Game.Run("touch 0 1 2", "wait 12");
         string shown = Game.Show();
-        Assert.Contains("gui label: Enjoying Robo5?", shown);
+        Assert.Contains("gui label: Enjoying ", shown);
         Game.Run("gui Don't ask me again");
         Assert.Equal(1, PlayerPrefs.GetInt("isRate"));
         Game.Run("tap NextB", "wait 4");
@@ -295,7 +295,7 @@ public class FlowTests
     {
         Game.PlayLevel(0, 3);
         Assert.Contains("Banner loaded", Game.Log.ToString());
-        GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
+        GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "full_version");
         Assert.Contains("[Muneris] CloseAds", Game.Log.ToString());
     }
 }

@@ -57,7 +57,7 @@ public static class Game
     public static void Unlock(int section, int unlockLevel, bool bought = false)
     {
         Start();
-        if (bought) GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
+        if (bought) GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "full_version");
         UserData.g_UnlockSectionIndex = section;
         UserData.g_UnlockLevelIndex = unlockLevel;
         UserData.g_CurSectionIndex = section;

@@ -85,7 +85,7 @@ public class MenuTests
     public void APaidAnswerUnlocksTheFullVersion()
     {
         Game.Start();
-        GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "google_robo5_fullversion");
+        GameObject.Find("EventHandler").SendMessage("onPurchaseSucceeded", "full_version");
         Game.Run("wait 0.2");
         string shown = Game.Show();
         Assert.Equal(1, PlayerPrefs.GetInt("isPurchased"));

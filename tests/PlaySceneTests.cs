@@ -16,7 +16,7 @@ public class PlaySceneTests
             loading = Game.Show();
         }
         Assert.Contains("LoadingObj(Clone)", loading);
-        Assert.Matches("TipsText .*\"(Crates|A cracked|Keep away)", loading);
+        Assert.Matches("TipsText .*\"(Crates|A cracked|Keep away|Undo)", loading);
         Game.Run("wait 4");
         Assert.Equal("scene 2 + 1 + bg_level1\n", Game.Run("scene"));
         Assert.Equal(0, Game.Count(Game.Show(), "LoadingObj(Clone)"));

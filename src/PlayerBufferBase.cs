@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A timed effect runs for holdSeconds. OnHold returns false once that time has passed, and OnStart
-/// resets the timer so the same instance can be reused.
+/// A timed effect runs for holdSeconds. OnHold returns false once that time has passed. OnStart keeps
+/// the time already run, so an effect that undo starts again runs only what is left of it.
 /// </summary>
 public class PlayerBufferBase : PlayerBuffer {
 
@@ -17,7 +17,6 @@ public class PlayerBufferBase : PlayerBuffer {
 
     public virtual void OnStart()
     {
-        time = 0.0f;
         if (callBackObj)
         {
             callBackObj.SendMessage("PlayerBufferStart", this, SendMessageOptions.DontRequireReceiver);

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public class CameraAction : MonoBehaviour {
 
-	public static void  Share( GameObject cam ,Vector3 amount,float time,float delay )
+	public static void  Shake( GameObject cam ,Vector3 amount,float time,float delay )
 	{
 		// c.gameObject is cam itself, so both callbacks are sent to the camera object.
 		CameraAction c = cam.AddComponent<CameraAction> ();

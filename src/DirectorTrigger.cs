@@ -75,7 +75,7 @@ public class DirectorTrigger : MonoBehaviour
 			float delay = (float)action.args["delay"];
 			if (action.type == "share")
 			{
-				CameraAction.Shake(cam, (Vector3)action.args["amuont"], time, delay);
+				CameraAction.Shake(cam, (Vector3)action.args["amount"], time, delay);
 			}
 			else if (action.type == "closerto")
 			{

@@ -20,7 +20,7 @@ public class GameTipsController : MonoBehaviour {
 	public PlayDirector PlayDirectorController;
 	
 	/// <summary>
-	/// Whether the log was opened, so HideTiopLog plays the hide animation only when needed.
+	/// Whether the log was opened, so HideTipsLog plays the hide animation only when needed.
 	/// </summary>
 	private bool mIsShow = false;
 	
@@ -45,7 +45,7 @@ public class GameTipsController : MonoBehaviour {
 		
 	}
 	
-	void HideTiopLog()
+	void HideTipsLog()
 	{
 		// Stops running fades first so a delayed fade-in cannot bring the buttons back after the
 		// log is hidden.
@@ -94,11 +94,11 @@ public class GameTipsController : MonoBehaviour {
 	
 	void OnPlayerVictory(GameObject sender, object arg)
 	{
-		HideTiopLog();
+		HideTipsLog();
 	}
 	void OnUserPaused(GameObject sender, object arg)
 	{
-		HideTiopLog();
+		HideTipsLog();
 	}
 	void OnUserResumed(GameObject sender, object arg)
 	{
@@ -123,7 +123,7 @@ public class GameTipsController : MonoBehaviour {
 	}
 	void OnPlayerDefeat(GameObject sender, object arg)
 	{
-		HideTiopLog();
+		HideTipsLog();
 	}
 	void OnPlayerBackToCheckPoint(GameObject sender, object arg)
 	{

@@ -392,11 +392,11 @@ public class LevelManager : MonoBehaviour,UndoInterface
             // bonus_y above the crate, 1.3 by default.
             if (layers[i].Attributes["bonus"] != null)
             {
-                string diaryPaht = "Prefab/" + Util.getXmlStringNode(layers[i].Attributes["bonus"], "B1");
-                UnityEngine.Object tempObj = Resources.Load(diaryPaht, typeof(GameObject));
+                string diaryPath = "Prefab/" + Util.getXmlStringNode(layers[i].Attributes["bonus"], "B1");
+                UnityEngine.Object tempObj = Resources.Load(diaryPath, typeof(GameObject));
                 if (null == tempObj)
                 {
-                    Debug.LogWarning("Not Find Frefab:" + diaryPaht);
+                    Debug.LogWarning("Not Find Frefab:" + diaryPath);
                 }
                 else
                 {
@@ -531,7 +531,7 @@ public class LevelManager : MonoBehaviour,UndoInterface
                     {
                         // The key is stored under this exact spelling, so readers of args must
                         // look it up the same way.
-                        action.args.Add("amuont", Util.getXmlVector3Node(child.Attributes["amount"], Vector3.zero));
+                        action.args.Add("amount", Util.getXmlVector3Node(child.Attributes["amount"], Vector3.zero));
                         action.args.Add("time", Util.getXmlFloatNode(child.Attributes["time"], 0.0f));
                         action.args.Add("delay", Util.getXmlFloatNode(child.Attributes["delay"], 0.0f));
                         trigger.CameraActions.Add(action);

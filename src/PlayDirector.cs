@@ -62,7 +62,7 @@ public class PlayDirector : MonoBehaviour {
     /// swapped relative to the flag. Keep the pairing as it stands, because the banner prefab's
     /// tweens are set up to match it.
     /// </summary>
-    private void SatrtTopTipsAni(bool isIn)
+    private void StartTopTipsAni(bool isIn)
     {
         if (isIn)
         {
@@ -85,7 +85,7 @@ public class PlayDirector : MonoBehaviour {
         // without replaying the animation.
         if (this.mTopTipsShowTime <= 0.0f)
         {
-            SatrtTopTipsAni(true);
+            StartTopTipsAni(true);
         }
 
         this.TopTipsText.Text = text;
@@ -104,7 +104,7 @@ public class PlayDirector : MonoBehaviour {
     public void HideTopTips()
     {
         //按钮提示
-        SatrtTopTipsAni(false);
+        StartTopTipsAni(false);
         this.mTopTipsShowTime = 0.0f;
     }
 
@@ -247,7 +247,7 @@ public class PlayDirector : MonoBehaviour {
             this.mTopTipsShowTime -= Time.deltaTime;
             if (mTopTipsShowTime <= 0.0f)
             {
-                SatrtTopTipsAni(false);
+                StartTopTipsAni(false);
 
                 this.mTopTipsShowTime = 0.0f;
             }
@@ -351,21 +351,21 @@ public class PlayDirector : MonoBehaviour {
     void OnGamePaused(GameObject sender, System.Object arg)
     {
         //按钮提示
-        SatrtTopTipsAni(false);
+        StartTopTipsAni(false);
         this.mTopTipsShowTime = 0.0f;
     }
 
     void OnPlayerDefeat(GameObject sender, System.Object arg)
     {
         //按钮提示
-        SatrtTopTipsAni(false);
+        StartTopTipsAni(false);
         this.mTopTipsShowTime = 0.0f;
     }
 
     void OnPlayerVictory(GameObject sender, System.Object arg)
     {
         //按钮提示
-        SatrtTopTipsAni(false);
+        StartTopTipsAni(false);
         this.mTopTipsShowTime = 0.0f;
     }
 }

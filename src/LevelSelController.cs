@@ -242,7 +242,7 @@ public class LevelSelController : MonoBehaviour
      /// </summary>
      IEnumerator StartSelStarAni(LevelInfo levelinfo)
     {
-        staraniparent.transform.localPosition = new Vector3((float)levelinfo.pos.x, (float)levelinfo.pos.y, 0);
+        staraniparent.transform.localPosition = new Vector3(levelinfo.pos.x, levelinfo.pos.y, 0);
         isStarAniStoped = false;
         mapScroll.touchScroll = false;
 
@@ -387,7 +387,7 @@ public class LevelSelController : MonoBehaviour
             if (nBtnIndex >= levelStateBtns.Length) break;
             var lvBtn = levelStateBtns[nBtnIndex];
             var lvStar = levelStars[nBtnIndex];
-            lvBtn.transform.localPosition = new Vector3((float)cur.pos.x, (float)cur.pos.y, 0f);
+            lvBtn.transform.localPosition = new Vector3(cur.pos.x, cur.pos.y, 0f);
             lvBtn.controlIsEnabled = true;
             lvBtn.gameObject.FadeTo(1f, fadeTime, 0f, false);
 

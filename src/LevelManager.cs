@@ -529,8 +529,6 @@ public class LevelManager : MonoBehaviour,UndoInterface
                     action.args = new Hashtable();
                     if (atype == "share")
                     {
-                        // The key is stored under this exact spelling, so readers of args must
-                        // look it up the same way.
                         action.args.Add("amount", Util.getXmlVector3Node(child.Attributes["amount"], Vector3.zero));
                         action.args.Add("time", Util.getXmlFloatNode(child.Attributes["time"], 0.0f));
                         action.args.Add("delay", Util.getXmlFloatNode(child.Attributes["delay"], 0.0f));
